@@ -5,7 +5,6 @@ using CashMobile.BD;
 using CashMobile.Clases;
 using CashMobile.Config;
 using CashMobile.Objetos;
-using CashMobile.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

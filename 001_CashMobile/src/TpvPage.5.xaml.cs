@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CashMobile.BBDD;
 using System.Timers;
 using System.Net.Sockets;
 
@@ -71,80 +70,6 @@ namespace CashMobile
         private GridItemsLayout cvComboCuCajasLayout;
         private StackLayout slCodBarras;
         private Label lbNumero;
-
-        /// <summary>
-        /// Each field is looked up by its own name via nameof, so renaming a field also requires
-        /// renaming the matching x:Name in the XAML. A name missing from the XAML leaves that field
-        /// null.
-        /// </summary>
-        void InitializeComponent()
-        {
-            this.LoadFromXaml(typeof(TpvPage));
-
-            slMain = this.FindByName<StackLayout>(nameof(slMain));
-            slOpciones = this.FindByName<StackLayout>(nameof(slOpciones));
-            btnFunciones = this.FindByName<ImageButton>(nameof(btnFunciones));
-            frEnviar = this.FindByName<Frame>(nameof(frEnviar));
-            btnEnviar = this.FindByName<Label>(nameof(btnEnviar));
-            frFactura = this.FindByName<Frame>(nameof(frFactura));
-            btnFactura = this.FindByName<Label>(nameof(btnFactura));
-            frProforma = this.FindByName<Frame>(nameof(frProforma));
-            btnProforma = this.FindByName<Label>(nameof(btnProforma));
-            frAnular = this.FindByName<Frame>(nameof(frAnular));
-            btnAnular = this.FindByName<Label>(nameof(btnAnular));
-            frDividir = this.FindByName<Frame>(nameof(frDividir));
-            btnDividir = this.FindByName<Label>(nameof(btnDividir));
-            frPromocion = this.FindByName<Frame>(nameof(frPromocion));
-            btnPromocion = this.FindByName<Label>(nameof(btnPromocion));
-            slInfo = this.FindByName<StackLayout>(nameof(slInfo));
-            frConexion = this.FindByName<Frame>(nameof(frConexion));
-            lbConexion = this.FindByName<Label>(nameof(lbConexion));
-            aiCargando = this.FindByName<ActivityIndicator>(nameof(aiCargando));
-            ProgressBarEnvio = this.FindByName<ProgressBar>(nameof(ProgressBarEnvio));
-            lbProgresBarEnvio = this.FindByName<Label>(nameof(lbProgresBarEnvio));
-            lbMesa = this.FindByName<Label>(nameof(lbMesa));
-            lbComensales = this.FindByName<Label>(nameof(lbComensales));
-            GridGrupos = this.FindByName<Grid>(nameof(GridGrupos));
-            GridGruposExtras = this.FindByName<Grid>(nameof(GridGruposExtras));
-            btnCodBarras = this.FindByName<ImageButton>(nameof(btnCodBarras));
-            btnGrupoExtra = this.FindByName<Button>(nameof(btnGrupoExtra));
-            slGrupCa = this.FindByName<StackLayout>(nameof(slGrupCa));
-            cvGrupCa = this.FindByName<CollectionView>(nameof(cvGrupCa));
-            slExtraCa = this.FindByName<StackLayout>(nameof(slExtraCa));
-            cvExtraCa = this.FindByName<CollectionView>(nameof(cvExtraCa));
-            btnReducirGrupCa = this.FindByName<ImageButton>(nameof(btnReducirGrupCa));
-            btnAmpliarGrupCa = this.FindByName<ImageButton>(nameof(btnAmpliarGrupCa));
-            slFunciones = this.FindByName<StackLayout>(nameof(slFunciones));
-            btnBorrar = this.FindByName<Image>(nameof(btnBorrar));
-            frCantidad = this.FindByName<Frame>(nameof(frCantidad));
-            btnCantidad = this.FindByName<Label>(nameof(btnCantidad));
-            frPrioridad = this.FindByName<Frame>(nameof(frPrioridad));
-            btnPrioridad = this.FindByName<Label>(nameof(btnPrioridad));
-            frTexto = this.FindByName<Frame>(nameof(frTexto));
-            btnTexto = this.FindByName<Label>(nameof(btnTexto));
-            frMenu = this.FindByName<Frame>(nameof(frMenu));
-            btnMenu = this.FindByName<Label>(nameof(btnMenu));
-            frInvitar = this.FindByName<Frame>(nameof(frInvitar));
-            btnInvitar = this.FindByName<Label>(nameof(btnInvitar));
-            frPrecio = this.FindByName<Frame>(nameof(frPrecio));
-            btnPrecio = this.FindByName<Label>(nameof(btnPrecio));
-            frTarifa = this.FindByName<Frame>(nameof(frTarifa));
-            btnTarifa = this.FindByName<Label>(nameof(btnTarifa));
-            btnLupa = this.FindByName<Image>(nameof(btnLupa));
-            lvNota = this.FindByName<ListView>(nameof(lvNota));
-            lvNotaOld = this.FindByName<ListView>(nameof(lvNotaOld));
-            slGrupCu = this.FindByName<StackLayout>(nameof(slGrupCu));
-            cvGrupCu_Cajas = this.FindByName<CollectionView>(nameof(cvGrupCu_Cajas));
-            cvGrupCuCajasLayout = this.FindByName<GridItemsLayout>(nameof(cvGrupCuCajasLayout));
-            slExtraCu = this.FindByName<StackLayout>(nameof(slExtraCu));
-            cvExtraCu_Cajas = this.FindByName<CollectionView>(nameof(cvExtraCu_Cajas));
-            cvExtraCuCajasLayout = this.FindByName<GridItemsLayout>(nameof(cvExtraCuCajasLayout));
-            slComboCu = this.FindByName<StackLayout>(nameof(slComboCu));
-            cvComboCu_Cajas = this.FindByName<CollectionView>(nameof(cvComboCu_Cajas));
-            cvComboCuCajasLayout = this.FindByName<GridItemsLayout>(nameof(cvComboCuCajasLayout));
-            slCodBarras = this.FindByName<StackLayout>(nameof(slCodBarras));
-            lbNumero = this.FindByName<Label>(nameof(lbNumero));
-        }
 
         /// <summary>
         /// Being expression-bodied, this getter builds a new DataTemplate on every read rather than

@@ -2,13 +2,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using CashMobile.StatusModal;
-using CashMobile.Resources;
 using CashMobile.Clases;
-using CashMobile.Hwware;
-using CashMobile.ReiEngine;
 using Plugin.Settings;
-using CashMobile.ReiEngine.TPV;
 
 namespace CashMobile
 {

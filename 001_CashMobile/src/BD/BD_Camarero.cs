@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using CashMobile.Clases;
 using CashMobile.Objetos;
-using CashMobile.Interfaces;
 
 
 namespace CashMobile.BD

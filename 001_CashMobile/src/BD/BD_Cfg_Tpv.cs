@@ -4,7 +4,6 @@ using CashMobile.Clases;
 using CashMobile.Config;
 using CashMobile.Constantes;
 using Newtonsoft.Json;
-using CashMobile.Interfaces;
 
 namespace CashMobile.BD
 { 

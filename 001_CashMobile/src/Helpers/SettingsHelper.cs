@@ -1,5 +1,4 @@
 using MobileCash.Shared.Config;
-using MobileCash.Shared.Enums;
 using MobileCash.Shared.Interfaces;
 using Plugin.Settings.Abstractions;
 using System;

@@ -1,5 +1,4 @@
 using CashMobile.Config;
-using CashMobile.Printer;
 using System.Collections.ObjectModel;
 
 namespace CashMobile.Objetos

@@ -1,6 +1,4 @@
 using CashMobile.Constantes;
-using Android.Content;
-using CashMobile.Interfaces;
 using CashMobile.Config;
 using CashMobile.Clases;
 

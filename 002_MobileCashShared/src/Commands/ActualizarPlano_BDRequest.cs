@@ -13,7 +13,7 @@ namespace MobileCash.Shared.Commands
         [JsonProperty("mesasSQL")]
         public string MesasSQL;
 
-        public ActualizarPlano_BDRequest(string mesasSQL) : base((byte)eCommand.ActualizarPlano_BD)
+        public ActualizarPlano_BDRequest(string mesasSQL) : base((byte)CommandTypes.ActualizarPlano_BDRequest)
         {
             MesasSQL = mesasSQL;
         }

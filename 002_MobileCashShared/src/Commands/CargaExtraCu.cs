@@ -38,7 +38,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft.Json also uses this constructor on deserialization, matching codLocal and
         /// cfg_Tpv by name.
         /// </summary>
-        public CargaExtraCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base((byte)CommandIds.cmd_CargaExtraCuRequest)
+        public CargaExtraCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base((byte)CommandTypes.CargaExtraCuRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;
@@ -106,7 +106,7 @@ namespace MobileCash.Shared.Commands
 
         #region Constructors
 
-        public CargaExtraCuResponse(List<Obj_ExtraCu_Svr> lis_ExtraCu) : base((byte)CommandIds.cmd_CargaExtraCuResponse)
+        public CargaExtraCuResponse(List<Obj_ExtraCu_Svr> lis_ExtraCu) : base((byte)CommandTypes.CargaExtraCuResponse)
         {
             Lis_ExtraCu = lis_ExtraCu;
         }
