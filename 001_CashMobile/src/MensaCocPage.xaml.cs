@@ -137,7 +137,7 @@ try
 }
 catch(Exception ex)
 {
-  var Gestor_Error = new CashMobile.Clases.GestorErrores(FormError + "Error On appearing Mensaje Cocina", ex, "");
+  var Gestor_Error = new GestorErrores(FormError + "Error On appearing Mensaje Cocina", ex, "");
 
   return false;
 }
@@ -179,7 +179,7 @@ return true;
     }
     catch(Exception ex)
     {
-      var Gestor_Error = new CashMobile.Clases.GestorErrores(FormError + "Error al salir de MensaCoc", ex, "");
+      var Gestor_Error = new GestorErrores(FormError + "Error al salir de MensaCoc", ex, "");
     }
 
     btnSalir.IsEnabled = true;
@@ -223,7 +223,7 @@ async void OnTap_BtnAceptar(object sender, EventArgs e)
   }
   catch(Exception ex)
   {
-    var Gestor_Error = new CashMobile.Clases.GestorErrores(FormError + "Error evento Enviar mensaje a cocina", ex, "");
+    var Gestor_Error = new GestorErrores(FormError + "Error evento Enviar mensaje a cocina", ex, "");
   }
 
   // These controls are re-enabled even after a successful pop, because this page instance may
@@ -292,7 +292,7 @@ try
 }
 catch(Exception ex)
 {
-  var Gestor_Error = new CashMobile.Clases.GestorErrores(FormError + "Error enviar mensaje a cocina", ex, "");
+  var Gestor_Error = new GestorErrores(FormError + "Error enviar mensaje a cocina", ex, "");
   Result = false;
 }
 
@@ -324,7 +324,7 @@ try
 }
 catch(Exception ex)
 {
-  var Gestor_Error = new CashMobile.Clases.GestorErrores(FormError + "Error Testear Conexion WIFI ", ex, "");
+  var Gestor_Error = new GestorErrores(FormError + "Error Testear Conexion WIFI ", ex, "");
 }
 
 return _Result;

@@ -1406,7 +1406,7 @@ namespace CashMobile
                         {
                             if (_Mesa.ImagenActual != _Mesa.ImagenOcupada)
                             {
-                                _Mesa.ImagenAsociada.Source = ImageSource.FromResource(_Mesa.ImagenOcupada_Fmt_Resource, null);
+                                _Mesa.ImagenAsociada.Source = ImageSource.FromResource(_Mesa.ImagenOcupada_Fmt_Resource);
                                 _Mesa.ImagenActual = _Mesa.ImagenOcupada;
                             }
                         }
@@ -1414,7 +1414,7 @@ namespace CashMobile
                         {
                             if (_Mesa.ImagenActual != _Mesa.ImagenLibre)
                             {
-                                _Mesa.ImagenAsociada.Source = ImageSource.FromResource(_Mesa.ImagenLibre_Fmt_Resource, null);
+                                _Mesa.ImagenAsociada.Source = ImageSource.FromResource(_Mesa.ImagenLibre_Fmt_Resource);
                                 _Mesa.ImagenActual = _Mesa.ImagenLibre;
                             }
                         }

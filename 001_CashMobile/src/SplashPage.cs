@@ -130,7 +130,7 @@ namespace CashMobile
             }
             catch (Exception ex)
             {
-                new Clases.GestorErrores("(Splash) Error Splash ", ex, "");
+                new GestorErrores("(Splash) Error Splash ", ex, "");
             }
         }
     }

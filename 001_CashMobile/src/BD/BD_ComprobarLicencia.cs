@@ -1,5 +1,6 @@
 using CashMobile.Clases;
 using CashMobile.Helpers;
+using EncDec = MobileCash.Shared.Objects.EncDec;
 using System;
 using System.Threading.Tasks;
 

@@ -52,6 +52,20 @@ namespace MobileCash.Shared.ErrorHandling
         }
 
         /// <summary>
+        /// Error entry with no extra text.
+        /// </summary>
+        public GestorErrores(string StrCodigo, Exception e) : this(StrCodigo, e, "")
+        {
+        }
+
+        /// <summary>
+        /// Warning entry with no extra text.
+        /// </summary>
+        public GestorErrores(string StrCodigo) : this(StrCodigo, "")
+        {
+        }
+
+        /// <summary>
         /// Warning entry: one line, no expandable detail, so no id is needed.
         /// </summary>
         public GestorErrores(string StrCodigo, string Texto)
