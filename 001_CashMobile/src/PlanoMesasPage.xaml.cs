@@ -814,7 +814,7 @@ namespace CashMobile
                         break;
                     case 3:
                         AcercaDe _AcercaDe = new AcercaDe();
-                        await Navigation.PushAsync(_AcercaDe, true);
+                        await Navigation.PushModalAsync(_AcercaDe, true);
 
                         break;
                     case 4:

@@ -43,9 +43,10 @@ namespace CashMobile
             _Cfg_Tpv = _Cfg_Tpv_Tmp;
             Mesa = _Mesa;
             Camarero = _Camarero;
-            // This is cleared here so that a flag set by an earlier modify-bill session does not
-            // close this page as soon as it appears.
+            // These are cleared here so that a flag set by an earlier modify-bill or kitchen
+            // message session does not close this page as soon as it appears.
             Const_General.ModificarNota_Salir = false;
+            Const_General.MensaCoc_Salir = false;
 
             // cargamos la nota que esta en pantalla
             if (_LisNota.Count > 0)

@@ -25,6 +25,7 @@ namespace CashMobile.Objetos
             Nota_Ca = _Nota_Ca;
             MesaIvaIncluido = _Mesa.IVAIncluido;
             ComprobaAnula = _Cfg_Tpv.ComprobaAnula;
+            ComprobaInvita = _Cfg_Tpv.ComprobaInvita;
             JuntaArtiPedido = _Cfg_Tpv.JuntaArtiPedido;
 
             // A new collection, so adding or removing lines in the caller's list later does not
