@@ -117,4 +117,42 @@ namespace CashMobile.Celdas
             };
         } 
     }
+
+    /// <summary>
+    /// Cell for a waiter in CamarerosPage: the name (Obj_Camarero.Nombre) on one line, in the same
+    /// size as the other pick-one list, the kitchen messages.
+    /// </summary>
+    public class CeldasCamareros : ViewCell
+    {
+        public CeldasCamareros()
+        {
+            Label nombre = new Label { FontSize = Cfg_Global.MensaCoc_FuenteSize, FontAttributes = FontAttributes.Bold, TextColor = Cfg_Global.ColorGrisFuerte, HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalTextAlignment = TextAlignment.Center, Margin = 5 };
+            nombre.SetBinding(Label.TextProperty, "Nombre");
+
+            View = new StackLayout
+            {
+                Children = { nombre },
+                Orientation = StackOrientation.Horizontal
+            };
+        }
+    }
+
+    /// <summary>
+    /// Cell for a kitchen message in MensaCocPage: the text (Obj_MensaCoc.Descripcion) on one
+    /// line, in the MensaCoc font size.
+    /// </summary>
+    public class CeldasMensaCoc : ViewCell
+    {
+        public CeldasMensaCoc()
+        {
+            Label descripcion = new Label { FontSize = Cfg_Global.MensaCoc_FuenteSize, FontAttributes = FontAttributes.Bold, TextColor = Cfg_Global.ColorGrisFuerte, HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalTextAlignment = TextAlignment.Center, Margin = 5 };
+            descripcion.SetBinding(Label.TextProperty, "Descripcion");
+
+            View = new StackLayout
+            {
+                Children = { descripcion },
+                Orientation = StackOrientation.Horizontal
+            };
+        }
+    }
 }

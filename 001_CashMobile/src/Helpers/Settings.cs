@@ -52,6 +52,14 @@ namespace CashMobile.Helpers
         private const string puertoConexion = "CC_PuertoConexion"; 
 
         /// <summary>
+        /// Where "Enviar Errores" mails the error log: SMTP server, its port (0 means the usual
+        /// 25) and the recipient. With no server the log cannot be sent.
+        /// </summary>
+        private const string mailServidor = "CC_MailServidor";
+        private const string mailPuerto = "CC_MailPuerto";
+        private const string mailDestino = "CC_MailDestino";
+
+        /// <summary>
         /// Returned when a key has never been saved, so 0 and an empty string also mean "not
         /// configured".
         /// </summary>
@@ -292,6 +300,43 @@ namespace CashMobile.Helpers
             set
             {
                 AppSettings.AddOrUpdateValue(puertoConexion, value);
+            }
+        }
+
+        public static string MailServidor
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(mailServidor, stringDefault);
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(mailServidor, value);
+            }
+        }
+        /// <summary>
+        /// 0 when never set.
+        /// </summary>
+        public static int MailPuerto
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(mailPuerto, intDefault);
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(mailPuerto, value);
+            }
+        }
+        public static string MailDestino
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(mailDestino, stringDefault);
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(mailDestino, value);
             }
         }
 
