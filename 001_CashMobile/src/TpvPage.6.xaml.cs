@@ -70,18 +70,5 @@ namespace CashMobile
 			marco.Content = texto;
 			return marco;
 		}
-
-		/// <summary>
-		/// Members take implicit values 0 to 4 in this order, so inserting or reordering changes
-		/// the numbers of existing ones.
-		/// </summary>
-		public enum Col_ControlArtiMenu
-		{
-			Factu_Avisa,
-			Factu_Bloquea,
-			Avisa_Envia_TPV,
-			Avisa_Envia_HT,
-			Bloquear_Envios
-		}
 	}
 }

@@ -449,9 +449,7 @@ namespace CashMobile
 			Grid.SetRow (slGrupCa, 2);
 			slGrupCa.IsVisible = true;
 			cvGrupCa.ItemsLayout = new GridItemsLayout (ItemsLayoutOrientation.Vertical) { Span = 1 };
-			var plantillaGrupCa = new ga { root = this };
-			cvGrupCa.ItemTemplate = new DataTemplate (plantillaGrupCa.LoadDataTemplate);
-			plantillaGrupCa.parentValues = new object[] { cvGrupCa.ItemTemplate, cvGrupCa, slGrupCa, GridGruposExtras, GridGrupos, grid, slMain, this };
+			cvGrupCa.ItemTemplate = PlantillaCuadro;
 			slGrupCa.Children.Add (cvGrupCa);
 			GridGruposExtras.Children.Add (slGrupCa);
 
@@ -459,9 +457,7 @@ namespace CashMobile
 			Grid.SetRow (slExtraCa, 2);
 			slExtraCa.IsVisible = true;
 			cvExtraCa.ItemsLayout = new GridItemsLayout (ItemsLayoutOrientation.Vertical) { Span = 1 };
-			var plantillaExtraCa = new gb { root = this };
-			cvExtraCa.ItemTemplate = new DataTemplate (plantillaExtraCa.LoadDataTemplate);
-			plantillaExtraCa.parentValues = new object[] { cvExtraCa.ItemTemplate, cvExtraCa, slExtraCa, GridGruposExtras, GridGrupos, grid, slMain, this };
+			cvExtraCa.ItemTemplate = PlantillaCuadro;
 			slExtraCa.Children.Add (cvExtraCa);
 			GridGruposExtras.Children.Add (slExtraCa);
 
@@ -531,15 +527,11 @@ namespace CashMobile
 			Grid.SetRow (slNota, 1);
 			Grid.SetRow (lvNota, 1);
 			lvNota.IsVisible = true;
-			var plantillaNota = new gc { root = this };
-			lvNota.ItemTemplate = new DataTemplate (plantillaNota.LoadDataTemplate);
-			plantillaNota.parentValues = new object[] { lvNota.ItemTemplate, lvNota, slNota, gridNota, GridGrupos, grid, slMain, this };
+			lvNota.ItemTemplate = PlantillaTexto;
 			slNota.Children.Add (lvNota);
 			Grid.SetRow (lvNotaOld, 1);
 			lvNotaOld.IsVisible = false;
-			var plantillaNotaOld = new gd { root = this };
-			lvNotaOld.ItemTemplate = new DataTemplate (plantillaNotaOld.LoadDataTemplate);
-			plantillaNotaOld.parentValues = new object[] { lvNotaOld.ItemTemplate, lvNotaOld, slNota, gridNota, GridGrupos, grid, slMain, this };
+			lvNotaOld.ItemTemplate = new DataTemplate (typeof (Celdas.CeldasNotaTpvOld));
 			slNota.Children.Add (lvNotaOld);
 			gridNota.Children.Add (slNota);
 
@@ -547,9 +539,7 @@ namespace CashMobile
 			Grid.SetRow (slGrupCu, 2);
 			slGrupCu.IsVisible = false;
 			cvGrupCu_Cajas.ItemsLayout = cvGrupCuCajasLayout;
-			var plantillaGrupCu = new ge { root = this };
-			cvGrupCu_Cajas.ItemTemplate = new DataTemplate (plantillaGrupCu.LoadDataTemplate);
-			plantillaGrupCu.parentValues = new object[] { cvGrupCu_Cajas.ItemTemplate, cvGrupCu_Cajas, slGrupCu, gridNota, GridGrupos, grid, slMain, this };
+			cvGrupCu_Cajas.ItemTemplate = PlantillaCuadro;
 			slGrupCu.Children.Add (cvGrupCu_Cajas);
 			gridNota.Children.Add (slGrupCu);
 
@@ -557,9 +547,7 @@ namespace CashMobile
 			Grid.SetRow (slExtraCu, 2);
 			slExtraCu.IsVisible = false;
 			cvExtraCu_Cajas.ItemsLayout = cvExtraCuCajasLayout;
-			var plantillaExtraCu = new gf { root = this };
-			cvExtraCu_Cajas.ItemTemplate = new DataTemplate (plantillaExtraCu.LoadDataTemplate);
-			plantillaExtraCu.parentValues = new object[] { cvExtraCu_Cajas.ItemTemplate, cvExtraCu_Cajas, slExtraCu, gridNota, GridGrupos, grid, slMain, this };
+			cvExtraCu_Cajas.ItemTemplate = PlantillaCuadro;
 			slExtraCu.Children.Add (cvExtraCu_Cajas);
 			gridNota.Children.Add (slExtraCu);
 
@@ -567,9 +555,7 @@ namespace CashMobile
 			Grid.SetRow (slComboCu, 2);
 			slComboCu.IsVisible = false;
 			cvComboCu_Cajas.ItemsLayout = cvComboCuCajasLayout;
-			var plantillaComboCu = new gg { root = this };
-			cvComboCu_Cajas.ItemTemplate = new DataTemplate (plantillaComboCu.LoadDataTemplate);
-			plantillaComboCu.parentValues = new object[] { cvComboCu_Cajas.ItemTemplate, cvComboCu_Cajas, slComboCu, gridNota, GridGrupos, grid, slMain, this };
+			cvComboCu_Cajas.ItemTemplate = PlantillaCuadro;
 			slComboCu.Children.Add (cvComboCu_Cajas);
 			gridNota.Children.Add (slComboCu);
 
