@@ -132,8 +132,6 @@ namespace CashMobile
                     await SalirMesa();
                     if (!Mesa.NoSalirTPV) return;
                 }
-                // El mensaje a cocina ya se envio; que ZoomPage no se cierre sola la proxima vez
-                Const_General.MensaCoc_Salir = false;
 
                 if (!Block_PrimerAppear)
                 {
