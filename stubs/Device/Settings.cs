@@ -1,7 +1,6 @@
 // Stand-in for the Xam.Plugins.Settings package (Plugin.Settings), which no registry here serves.
 // On the phone the values live in the platform's preferences; here they live in a plain text file
 // (one "key=value" a line) in the user's folder, so they survive a restart as on the phone.
-// CASHMOBILE_SETTINGS names another file (the tests use one of their own).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,8 +27,7 @@ namespace Plugin.Settings
 
     internal class FileSettings : ISettings
     {
-        private static string FilePath => Environment.GetEnvironmentVariable("CASHMOBILE_SETTINGS")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".cashmobile", "settings.txt");
+        private static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".cashmobile", "settings.txt");
 
         private Dictionary<string, string> Read()
         {
