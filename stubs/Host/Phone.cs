@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading;
@@ -75,39 +76,24 @@ namespace Host
             Ticker.SetDefault(null);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<IWifiSignal, WifiSignal>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (p, a) => Show(new Dialog
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (p, a) =>
+                Show("alert", a.Title, a.Message, new[] { a.Accept, a.Cancel }, false, t => a.SetResult(t != null && t == a.Accept)));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (p, a) =>
+                Show("sheet", a.Title, null, (a.Buttons ?? new string[0]).Concat(new[] { a.Destruction, a.Cancel }), false, t => a.SetResult(t ?? a.Cancel)));
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, "Xamarin.SendPrompt", (p, a) =>
+                Show("prompt", a.Title, a.Message, new[] { a.Accept, a.Cancel }, true, t => a.SetResult(t == a.Cancel ? null : t)));
+            try
             {
-                Kind = "alert", Title = a.Title, Message = a.Message,
-                Buttons = new[] { a.Accept, a.Cancel }.Where(b => b != null).ToList(),
-                Respond = t =>
+                Run(() =>
                 {
-                    bool yes = Match(t, a.Accept);
-                    if (!yes && t != null && !Match(t, a.Cancel)) return false;
-                    a.SetResult(yes);
-                    return true;
-                },
-            }));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (p, a) => Show(new Dialog
-            {
-                Kind = "sheet", Title = a.Title,
-                Buttons = (a.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { a.Destruction, a.Cancel }).Where(b => b != null).ToList(),
-                Respond = t => { var b = t == null ? a.Cancel : Buttons(a).FirstOrDefault(x => Match(t, x)); if (b == null && t != null) return false; a.SetResult(b); return true; },
-            }));
-            MessagingCenter.Subscribe<Page, PromptArguments>(this, "Xamarin.SendPrompt", (p, a) => Show(new Dialog
-            {
-                Kind = "prompt", Title = a.Title, Message = a.Message,
-                Buttons = new[] { a.Accept, a.Cancel }.Where(b => b != null).ToList(),
-                Respond = t => { a.SetResult(t == null || t == a.Cancel ? null : t); return true; },
-            }));
-            Run(() =>
-            {
-                App = createApp();
-                if (Application.Current == null) Application.Current = App;
-                App.SendStart();
-            });
+                    App = createApp();
+                    if (Application.Current == null) Application.Current = App;
+                    App.SendStart();
+                });
+            }
+            catch { Stop(); throw; }
         }
 
-        static IEnumerable<string> Buttons(ActionSheetArguments a) => (a.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { a.Destruction, a.Cancel }).Where(b => b != null);
         static bool Match(string text, string button) => text != null && button != null && string.Equals(text.Trim(), button.Trim(), StringComparison.OrdinalIgnoreCase);
 
         public void Stop()
@@ -194,10 +180,18 @@ namespace Host
             foreach (var child in ((IElementController)e).LogicalChildren.ToList()) Enable(child);
         }
 
-        void Show(Dialog d)
+        /// <summary>A dialog arrives: recorded, then answered by OnDialog or Answers, or left open.</summary>
+        void Show(string kind, string title, string message, IEnumerable<string> buttons, bool anyText, Action<string> setResult)
         {
+            var d = new Dialog { Kind = kind, Title = title, Message = message, Buttons = buttons.Where(b => b != null).ToList() };
+            d.Respond = t =>
+            {
+                var b = t == null || anyText ? t : d.Buttons.FirstOrDefault(x => Match(t, x));
+                if (t != null && b == null) return false;
+                setResult(b);
+                return true;
+            };
             lock (Dialogs) Dialogs.Add(d);
-            Output?.Invoke("[dialog] " + d + "   (answer TEXT)");
             string answer = OnDialog?.Invoke(d);
             bool scripted = answer != null;
             lock (Answers) if (!scripted && Answers.Count > 0) { answer = Answers.Dequeue(); scripted = true; }
@@ -207,7 +201,7 @@ namespace Host
         bool Respond(Dialog d, string text)
         {
             if (!d.IsOpen || !d.Respond(text)) return false;
-            d.Answer = d.Kind == "prompt" && text == null ? null : text;
+            d.Answer = text;
             d.IsOpen = false;
             return true;
         }
@@ -278,12 +272,22 @@ namespace Host
         static List<object> Items(IEnumerable source) => source?.Cast<object>().ToList() ?? new List<object>();
 
         /// <summary>A row as the renderer would draw it: the template's cell or view bound to the item.</summary>
-        static string RowText(DataTemplate template, object item, BindableObject container)
+        /// <summary>Rows made so far, per list and item (a renderer keeps its cells too).</summary>
+        static readonly ConditionalWeakTable<object, ConditionalWeakTable<object, Tuple<DataTemplate, object>>> _rows =
+            new ConditionalWeakTable<object, ConditionalWeakTable<object, Tuple<DataTemplate, object>>>();
+
+        static string RowText(DataTemplate template, object item, Element container)
         {
             if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, container);
-            if (template == null) return item?.ToString();
-            var content = template.CreateContent();
-            if (content is BindableObject bo) bo.BindingContext = item;
+            if (template == null || item == null) return item?.ToString();
+            var made = _rows.GetOrCreateValue(container);
+            if (!made.TryGetValue(item, out var row) || row.Item1 != template)
+            {
+                var created = template.CreateContent();
+                if (created is Element el) { el.Parent = container; el.BindingContext = item; }
+                made.AddOrUpdate(item, row = Tuple.Create(template, created));
+            }
+            var content = row.Item2;
             var texts = content switch
             {
                 TextCell tc => new[] { tc.Text, tc.Detail },
@@ -338,11 +342,14 @@ namespace Host
                 named = shown.FirstOrDefault(e => text(e) == target)
                     ?? shown.FirstOrDefault(e => string.Equals(text(e)?.Trim(), target.Trim(), StringComparison.OrdinalIgnoreCase))
                     ?? shown.FirstOrDefault(e => e is Entry en && en.Placeholder == target)
-                    ?? throw new HostException($"nothing named or showing '{target}' on the page");
+                    ?? throw new HostException(AllOf(page).Any(e => text(e) == target) ? $"'{target}' is hidden" : $"nothing named or showing '{target}' on the page");
             }
             if (mustBeEnabled && named is VisualElement v && !IsEnabled(v)) throw new HostException($"{target} is disabled");
             return named;
         }
+
+        static IEnumerable<Element> AllOf(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.ToList().SelectMany(AllOf));
 
         static bool OnPage(Element e, Page page)
         {
@@ -409,10 +416,11 @@ namespace Host
             else throw new HostException($"{target} is not a list with selection");
         });
 
-        /// <summary>The back button: the top page handles it, else the top modal is closed.</summary>
+        /// <summary>The back button: closes an open dialog (cancel); else the top page handles it, else the top modal is closed.</summary>
         public void Back() => Run(() =>
         {
             _lastTapped = null;
+            if (OpenDialog is Dialog d) { Respond(d, null); return; } // back dismisses a dialog
             var modals = App.MainPage.Navigation.ModalStack;
             var root = modals.Count > 0 ? modals[modals.Count - 1] : App.MainPage;
             if (root.SendBackButtonPressed()) return;

@@ -21,7 +21,8 @@ namespace Host
             int printed = 0;
             var phone = new Phone { WifiStrength = wifi, Output = s => { printed++; Console.WriteLine(s); } };
             Console.WriteLine(Help);
-            phone.Start(() => new CashMobile.App());
+            try { phone.Start(() => new CashMobile.App()); }
+            catch (Exception e) { Console.Error.WriteLine("[error] the app did not start: " + e); return 1; }
             string line;
             while ((line = Console.ReadLine()) != null)
             {
