@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 
 namespace Host
@@ -89,11 +90,9 @@ namespace Host
                     {
                         long now = _clock.ElapsedMilliseconds;
                         while (_queue.Count > 0) batch.Add(_queue.Dequeue());
-                        for (int i = _timers.Count - 1; i >= 0; i--)
+                        foreach (var t in _timers.Where(t => t.due <= now).OrderBy(t => t.due).ToList())
                         {
-                            var t = _timers[i];
-                            if (t.due > now) continue;
-                            _timers.RemoveAt(i);
+                            _timers.Remove(t);
                             batch.Add(() => { if (t.tick()) StartTimer(t.every, t.tick); });
                         }
                         if (batch.Count > 0) break;

@@ -120,7 +120,7 @@ namespace Host
             T result = default;
             Exception error = null;
             _dispatcher.Invoke(() => { try { result = func(); } catch (Exception e) { error = e; } });
-            WaitIdle();
+            if (!WaitIdle()) (Output ?? Console.Error.WriteLine)($"[phone] still busy after {TimeoutMs} ms");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
             return result;
         }
