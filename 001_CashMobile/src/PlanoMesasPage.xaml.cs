@@ -95,6 +95,7 @@ namespace CashMobile
                     // page stops here, before any connection attempt.
                     if (Helpers.Settings.CodigoMobile == 0 || string.IsNullOrEmpty(Helpers.Settings.Terminal))
                     {
+                        VerErrores(false, false, true, false, "", "");
                         VerErrores(true, false, true, false, "ERROR DE CONFIGURACION", "El terminal no esta configurado\nPor favor contacte con su distribuidor para configurarlo");
                         new GestorErrores(FormError + "Error Terminal no confgurado ", "Codigo Mobile: " + Helpers.Settings.CodigoMobile.ToString() + " - Terminal: " + Helpers.Settings.Terminal + " - Numero Terminal: " + Constantes.Const_General.NumTerminal.ToString());
                         return;
