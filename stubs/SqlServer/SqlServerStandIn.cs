@@ -100,10 +100,14 @@ namespace CashMobile.Stubs.SqlServer
                 TcpClient client;
                 try { client = l.AcceptTcpClient(); }
                 catch (Exception) { return; }
+                if (listener != l)
+                {
+                    client.Close();
+                    return;
+                }
                 var session = new TdsSession(this, client, Interlocked.Increment(ref nextSpid));
                 lock (sessions) sessions.Add(session);
-                if (listener != l) session.Close();
-                else session.Start();
+                session.Start();
             }
         }
 
@@ -135,14 +139,16 @@ namespace CashMobile.Stubs.SqlServer
                     if (schemaFile == null) throw new FileNotFoundException("Schema file not found: Schema/" + name + ".sql");
                     schema = File.ReadAllText(schemaFile);
                 }
-                var builder = new SqliteConnectionStringBuilder { DataSource = file, Pooling = false, DefaultTimeout = 30 };
+                // SQLite locks the whole file where SQL Server locks rows: a writer waits for
+                // another connection's transaction, and gives up before SqlClient's 30 s timeout.
+                var builder = new SqliteConnectionStringBuilder { DataSource = file, Pooling = false, DefaultTimeout = 25 };
                 var db = new SqliteConnection(builder.ToString());
                 db.Open();
                 try
                 {
                     db.CreateFunction("GetDate", () => DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture));
                     db.CreateFunction<object, object>("tsql_datetime", ToStoredDate, isDeterministic: true);
-                    Run(db, "PRAGMA journal_mode=WAL; PRAGMA busy_timeout=10000;");
+                    Run(db, "PRAGMA journal_mode=WAL; PRAGMA busy_timeout=5000;");
                     if (isNew) Run(db, schema);
                     AddDateTriggers(db);
                 }
