@@ -282,7 +282,7 @@ namespace CashMobile
         /// </summary>
         private void AnadirCobro(Obj_Formas_Cobro _FormaCobro, double _Entregado)
         {
-            double _Pendiente = Total.Pendiente;
+            double _Pendiente = utils.FormateaDOUBLE(Total.Total - LisTotalFCobro.Sum(x => x.Entregado), Const_General.DecimalesMoneda);
             Obj_Total_Cobro _Cobro = new Obj_Total_Cobro
             {
                 FormaCobro = _FormaCobro.Codigo,
