@@ -145,8 +145,10 @@ namespace CashMobile
                     {
                         aiCargandoPlano.IsRunning = false;
                     });
-                    // Clears Block before the check below. The picker selection made in ConfigIni
-                    // sets it and may still hold it at this point.
+                    // The picker selection made in ConfigIni sets Block while its handler loads
+                    // the plan and tests the connection; waits for it, so the refresh below does
+                    // not collide with that test, then clears Block before the check below.
+                    while (Block) { await Task.Delay(50); }
                     Block = false;
                 }
 

@@ -71,6 +71,8 @@ namespace Host
             var culture = new CultureInfo("es-ES");
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
+            // The phone has a documents folder (where the app keeps its error log).
+            Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
             _dispatcher = new Dispatcher(culture) { AfterBatch = AfterBatch, OnError = Error };
             Device.PlatformServices = new PlatformServices(_dispatcher);
             Ticker.SetDefault(null);
@@ -364,7 +366,7 @@ namespace Host
             var e = FindOnPage(target, true);
             for (int i = 0; i < times; i++)
             {
-                if (e is Button b) { _lastTapped = null; b.SendClicked(); continue; }
+                if (e is Button b) { _lastTapped = null; b.SendPressed(); b.SendClicked(); b.SendReleased(); continue; }
                 if (e is ImageButton ib) { _lastTapped = null; ib.SendPressed(); ib.SendClicked(); ib.SendReleased(); continue; }
                 var view = e;
                 while (view != null && !(view is View w && w.GestureRecognizers.OfType<TapGestureRecognizer>().Any())) view = view.Parent;
