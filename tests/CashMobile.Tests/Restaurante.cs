@@ -3,13 +3,15 @@ using System.IO;
 using CashMobile.Config;
 using Host;
 using Newtonsoft.Json;
+using Xamarin.Forms;
 
 namespace CashMobile.Tests
 {
     /// <summary>
     /// A small restaurant as its desktop TPV would leave it on the server: handheld 1 (terminal 2,
     /// waiter 1 ANA), venue 1, two floor plans (Comedor: tables 1 and 2; Terraza: table 20),
-    /// one group BEBIDAS with CAÑA 2,50 and AGUA 1,80, kitchen printer 1. The phone's settings
+    /// one group BEBIDAS with CAÑA 2,50 and AGUA 1,80, one extra group ACOMPAÑAR with LIMON 0,20,
+    /// kitchen printer 1 (physical 7). The phone's settings
     /// (in a fresh home folder) point at the stand-in server. Each test gets its own server, data
     /// and phone.
     /// </summary>
@@ -74,7 +76,10 @@ namespace CashMobile.Tests
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 10, 100, 1), (1, 1, 20, 101, 1)");
             Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES " +
                 "(1, 100, 'CAÑA', 0, 0, 0.5, 1, 0, 2, 1, 0, 0, 0, 1, 1), (1, 101, 'AGUA', 0, 0, 0.3, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
-            Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 100, 1, 2.5), (1, 101, 1, 1.8)");
+            Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 200, 'LIMON', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 9, 1)");
+            Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 100, 1, 2.5), (1, 101, 1, 1.8), (1, 200, 1, 0.2)");
+            Db.Execute("Datos", "INSERT INTO Extra_Ca (CodigoLocal, Extra, Descripcion, Color, CentroVenta, Activo) VALUES (1, 1, 'ACOMPAÑAR', 1, 0, 1)");
+            Db.Execute("Datos", "INSERT INTO Extra_Cu (CodigoLocal, Extra, Posi, ArticuloID, Descripcion, Activo, Color) VALUES (1, 1, 10, 200, 'LIMON', 1, 1)");
             Db.Execute("Datos", "INSERT INTO Impresora (CodigoLocal, Codigo, Descripcion, CopiaPase) VALUES (1, 1, 'COCINA', '')");
         }
 
@@ -83,7 +88,27 @@ namespace CashMobile.Tests
         {
             Configurar();
             Datos();
+            MasDatos();
             Phone.Start(() => new App());
+        }
+
+        /// <summary>Rows a test class adds to the restaurant before the app starts.</summary>
+        protected virtual void MasDatos() { }
+
+        /// <summary>
+        /// The plan as it stands once the licence check passes (it never does here: no licence
+        /// is made): the tests of the jobs behind that gate start from here.
+        /// </summary>
+        protected PlanoMesasPage PlanoTrasLicencia()
+        {
+            Arrancar();
+            var plano = (PlanoMesasPage)Phone.CurrentPage;
+            Phone.Run(() =>
+            {
+                plano.FindByName<StackLayout>("slError").IsVisible = false;
+                plano.FindByName<StackLayout>("slMain").IsVisible = true;
+            });
+            return plano;
         }
 
         public virtual void Dispose()
