@@ -274,7 +274,7 @@ namespace Host
         static List<object> Items(IEnumerable source) => source?.Cast<object>().ToList() ?? new List<object>();
 
         /// <summary>A row as the renderer would draw it: the template's cell or view bound to the item.</summary>
-        /// <summary>Rows made so far, per list and item (a renderer keeps its cells too).</summary>
+        /// <summary>Rows made so far, per list and item (a renderer keeps its cells too, until the list's ItemsSource is set).</summary>
         static readonly ConditionalWeakTable<object, ConditionalWeakTable<object, Tuple<DataTemplate, object>>> _rows =
             new ConditionalWeakTable<object, ConditionalWeakTable<object, Tuple<DataTemplate, object>>>();
 
@@ -282,7 +282,12 @@ namespace Host
         {
             if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, container);
             if (template == null || item == null) return item?.ToString();
-            var made = _rows.GetOrCreateValue(container);
+            if (!_rows.TryGetValue(container, out var made))
+            {
+                _rows.Add(container, made = new ConditionalWeakTable<object, Tuple<DataTemplate, object>>());
+                // A new ItemsSource (even the same list set again) makes the renderer build new cells.
+                container.PropertyChanged += (s, e) => { if (e.PropertyName == "ItemsSource") _rows.Remove(container); };
+            }
             if (!made.TryGetValue(item, out var row) || row.Item1 != template)
             {
                 var created = template.CreateContent();

@@ -14,8 +14,8 @@ namespace CashMobile.Tests
             var hora = new DateTime(1899, 12, 30, 13, 5, 0);
             Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, HoraMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 2, @H, 1, @H, 1, 0, @H, 0)", ("@H", hora));
             Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES " +
-                "(1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'N', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1), " +
-                "(1, 0, 1, 0, 2, 101, 'AGUA', 1, 1.8, 1.8, 1.8, 1.8, 0.3, 1.8, 1.8, 2, 'N', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", hora));
+                "(1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.27, 4.54, 2.5, 5, 0.5, 2.27, 2.5, 1, 'N', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1), " +
+                "(1, 0, 1, 0, 2, 101, 'AGUA', 1, 1.64, 1.64, 1.8, 1.8, 0.3, 1.64, 1.8, 2, 'N', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", hora));
             Db.Execute("Datos", "INSERT INTO MensaCocDesc (CodigoLocal, Codigo, Descripcion, Impresion, DesdePrioridad, HastaPrioridad, Activo) VALUES (1, 1, 'MARCHAR SEGUNDOS', 0, 0, 0, 1)");
             Db.Execute("Datos", "INSERT INTO Formas_Cobro (CodigoLocal, Codigo, Descripcion, Imagen, Efectivo, Tarjeta, Ticket, Cuenta, Activo) VALUES (1, 1, 'EFECTIVO', '', 1, 0, 0, 0, 1), (1, 2, 'TARJETA', '', 0, 1, 0, 0, 1)");
         }
@@ -134,7 +134,8 @@ namespace CashMobile.Tests
             Phone.Tap("btnEliminar");
             Teclado("1");
             string modificar = Phone.Screen();
-            Assert.Contains("0: -1 | CAÑA", modificar);
+            Assert.Matches(@"lvNota: \s+0: 1 \| CAÑA +\| 2,50 .*\s+1: 1 \| AGUA", modificar);
+            Assert.Contains("lvEliminar: \n  0: -1 | CAÑA", modificar.Replace("\r", ""));
             Assert.Contains("edTotal: 4,30", modificar);
 
             Phone.Tap("btnAceptar");
