@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace CashMobile.Tests
+{
+    /// <summary>J5-J12: a table opened from the plan, its order taken, sent, cancelled or pre-billed.</summary>
+    public class PedidoTests : Restaurante
+    {
+        [Fact]
+        public void J5_AbrirMesa()
+        {
+            Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 3, @H, 1, @H, 1, 0, 0)", ("@H", DateTime.Now));
+            Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES (1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'A', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", DateTime.Now));
+            PlanoTrasLicencia();
+            Db.Execute("Datos", "UPDATE Mesas SET Bloqueada = 5 WHERE Mesa = 2");
+            Phone.Answers.Enqueue("Aceptar");
+            Phone.Tap("2 M2");
+            Assert.Equal("Mesa Bloqueada por el terminal 5", Phone.Dialogs.Last().Message);
+            Phone.Tap("btnEntrarMesa");
+            Phone.Tap("9");
+            Phone.Answers.Enqueue("Aceptar");
+            Phone.Tap("calculadora_aceptar.png");
+            Assert.Contains("no existe", Phone.Dialogs.Last().Message);
+            Phone.Tap("btnEntrarMesa");
+            Phone.Tap("1 M1");
+            string tpv = Phone.Screen();
+            Assert.IsType<TpvPage>(Phone.CurrentPage);
+            Assert.Contains("lbMesa: 1", tpv);
+            Assert.Contains("lbComensales: 3", tpv);
+            Assert.Contains("2 | CAÑA | 5,00", System.Text.RegularExpressions.Regex.Replace(tpv, " +\\|", " |"));
+            Assert.Equal(2, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 1"));
+            Assert.Equal(5, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 2"));
+            Assert.Empty(Phone.Errors);
+        }
+    }
+}
