@@ -34,5 +34,40 @@ namespace CashMobile.Tests
             Assert.Equal(5, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 2"));
             Assert.Empty(Phone.Errors);
         }
+
+        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01).</summary>
+        protected override void MasDatos()
+        {
+            Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
+            Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
+            Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
+        }
+
+        /// <summary>The plan, then table 1 opened by a tap.</summary>
+        TpvPage AbrirMesa1()
+        {
+            PlanoTrasLicencia();
+            Phone.Tap("1 M1");
+            return (TpvPage)Phone.CurrentPage;
+        }
+
+        void Dump() => System.IO.File.WriteAllText("/tmp/t2/s.txt", Phone.Screen() + "\n" + string.Join("\n", Phone.Dialogs) + "\n" + string.Join("\n", Phone.Errors) + System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(Home + "/Documents/Error_CM.html"), "<[^>]*>", ""));
+        string Nota() => System.Text.RegularExpressions.Regex.Replace(Phone.Screen(), " +\\|", " |");
+
+        [Fact]
+        public void J6_AnadirArticulo()
+        {
+            var tpv = AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 0);
+            Assert.Contains("list lvNota: \n  0: CAÑA", Phone.Screen());
+            Phone.Select("cvGrupCu_Cajas", 2);
+            Assert.Contains("Entrar PRECIO", Phone.Screen());
+            Phone.Tap("3");
+            Phone.Tap("calculadora_aceptar.png");
+            Dump();
+            Assert.Contains("1: VARIOS", Phone.Screen());
+            Assert.Equal(new[] { 2.5, 3.0 }, tpv.LisNota.Select(l => l.PrecioBruto));
+            Assert.Empty(Phone.Errors);
+        }
     }
 }
