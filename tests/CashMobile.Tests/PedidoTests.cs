@@ -69,5 +69,22 @@ namespace CashMobile.Tests
             Assert.Equal(new[] { 2.5, 3.0 }, tpv.LisNota.Select(l => l.PrecioBruto));
             Assert.Empty(Phone.Errors);
         }
+
+        [Fact]
+        public void J7_AnadirExtra()
+        {
+            var tpv = AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 0);
+            Phone.Select("cvGrupCu_Cajas", 1);
+            Phone.Select("lvNota", 0);
+            Phone.Tap("btnGrupoExtra");
+            Phone.Select("cvExtraCa", 0);
+            Phone.Select("cvExtraCu_Cajas", 0);
+            Dump();
+            Assert.Contains("0: CAÑA\n  1: LIMON  *\n  2: AGUA", Phone.Screen());
+            var extra = tpv.LisNota[1];
+            Assert.Equal(("E", 200, 0.2, 1.0), (extra.Tipo, extra.ArticuloID, extra.PrecioBruto, extra.Cantidad));
+            Assert.Empty(Phone.Errors);
+        }
     }
 }
