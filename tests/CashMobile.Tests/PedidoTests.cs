@@ -35,12 +35,16 @@ namespace CashMobile.Tests
             Assert.Empty(Phone.Errors);
         }
 
-        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01).</summary>
+        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789.</summary>
         protected override void MasDatos()
         {
             Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
             Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
+            Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789')");
+            var cfg = Configuracion();
+            cfg.CodigoBarras = true;
+            Db.Execute("Config", "UPDATE CfCashMobile SET ConfigTPV = @Cfg", ("@Cfg", Newtonsoft.Json.JsonConvert.SerializeObject(cfg)));
         }
 
         /// <summary>The plan, then table 1 opened by a tap.</summary>
@@ -85,6 +89,28 @@ namespace CashMobile.Tests
             var extra = tpv.LisNota[1];
             Assert.Equal(("E", 200, 0.2, 1.0), (extra.Tipo, extra.ArticuloID, extra.PrecioBruto, extra.Cantidad));
             Assert.Empty(Phone.Errors);
+        }
+
+        [Fact]
+        public void J8_CodigoDeBarras()
+        {
+            var tpv = AbrirMesa1();
+            Phone.Tap("btnCodBarras");
+            Phone.Tap("9", 2);
+            Phone.Tap("calculadora_aceptar.png");
+            Assert.Contains("lbNumero: CODIGO NO ENCONTRADO", Phone.Screen());
+            foreach (var cifra in "789") Phone.Tap(cifra.ToString());
+            Phone.Tap("calculadora_aceptar.png");
+            Dump();
+            Assert.Contains("list lvNota: \n  0: AGUA", Phone.Screen());
+            Assert.Equal(1.8, tpv.LisNota.Single().PrecioBruto);
+            Assert.Empty(Phone.Errors);
+        }
+
+        public override void Dispose()
+        {
+            Constantes.Const_General.VerCodBarras = false;
+            base.Dispose();
         }
     }
 }
