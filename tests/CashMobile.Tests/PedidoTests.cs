@@ -38,6 +38,7 @@ namespace CashMobile.Tests
         /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789.</summary>
         protected override void MasDatos()
         {
+            Db.Execute("Datos", "UPDATE Empleado_Permi SET TPVNegativo = @N", ("@N", sinNegativo ? 0 : 1));
             Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
             Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
@@ -46,6 +47,8 @@ namespace CashMobile.Tests
             cfg.CodigoBarras = true;
             Db.Execute("Config", "UPDATE CfCashMobile SET ConfigTPV = @Cfg", ("@Cfg", Newtonsoft.Json.JsonConvert.SerializeObject(cfg)));
         }
+
+        bool sinNegativo;
 
         /// <summary>The plan, then table 1 opened by a tap.</summary>
         TpvPage AbrirMesa1()
@@ -105,6 +108,46 @@ namespace CashMobile.Tests
             Assert.Contains("list lvNota: \n  0: AGUA", Phone.Screen());
             Assert.Equal(1.8, tpv.LisNota.Single().PrecioBruto);
             Assert.Empty(Phone.Errors);
+        }
+
+[Fact]
+        public void J9_EditarLineaPendiente()
+        {
+            var tpv = AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 0);
+            var linea = tpv.LisNota.Single();
+            Phone.Tap("btnCantidad");
+            Assert.Contains("Entrar CANTIDAD", Phone.Screen());
+            Phone.Tap("-");
+            Phone.Tap("3");
+            Phone.Tap("calculadora_aceptar.png");
+            Phone.Tap("btnPrecio");
+            Phone.Tap("4");
+            Phone.Tap("calculadora_aceptar.png");
+            Assert.Equal((-3.0, 4.0, -12.0), (linea.Cantidad, linea.PrecioBruto, linea.ImporteBruto));
+            Phone.Tap("btnTexto");
+            Phone.Type("edTexto", "CAÑA GRANDE");
+            Phone.Tap("btnAceptar");
+            Phone.Answers.Enqueue("Prioridad 3");
+            Phone.Tap("btnPrioridad");
+            Phone.Tap("btnInvitar");
+            Assert.Equal("CAÑA GRANDE", linea.Descripcion);
+            Assert.Contains("list lvNota: \n  0: CAÑA GRANDE  *", Phone.Screen());
+            Assert.Equal(("G", 3, 0.0, 2.5), (linea.Tipo, linea.Prioridad, linea.ImporteBruto, linea.PrecioIniBruto));
+            Phone.Tap("btnBorrar");
+            Assert.Empty(tpv.LisNota);
+            Assert.Empty(Phone.Errors);
+        }
+
+        [Fact]
+        public void J9_CantidadNegativaSinPermisoNo()
+        {
+            sinNegativo = true;
+            AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 0);
+            Phone.Tap("btnCantidad");
+            Assert.Contains("Entrar CANTIDAD", Phone.Screen());
+            Assert.Contains("is hidden", Assert.Throws<Host.HostException>(() => Phone.Tap("-")).Message);
         }
 
         public override void Dispose()
