@@ -42,6 +42,7 @@ namespace CashMobile.Tests
             Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
             Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
+            Db.Execute("Datos", "INSERT INTO StockOut (CodigoLocal, ArticuloID, Descripcion, Familia, Cantidad, Estado, Activo) VALUES (1, 100, 'CAÑA', 1, 10, 1, 1)");
             Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789')");
             var cfg = Configuracion();
             cfg.CodigoBarras = true;
@@ -150,7 +151,25 @@ namespace CashMobile.Tests
             Assert.Contains("is hidden", Assert.Throws<Host.HostException>(() => Phone.Tap("-")).Message);
         }
 
-        public override void Dispose()
+[Fact]
+        public void J10_EnviarACocina()
+        {
+            var tpv = AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 0);
+            Phone.Select("cvGrupCu_Cajas", 1);
+            Phone.Tap("btnEnviar");
+            Assert.IsType<PlanoMesasPage>(Phone.CurrentPage);
+            Assert.Equal(0, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 1"));
+            Assert.Equal(2, Db.Scalar("Datos", "SELECT Personas FROM Notas_Ca WHERE Mesa = 1"));
+            var lineas = Db.Query("Datos", "SELECT ArticuloID, Cantidad, ImporteBruto FROM Notas_Cu WHERE Mesa = 1 ORDER BY Posi");
+            Assert.Equal(new[] { "100 1 2,5", "101 1 1,8" }, lineas.Select(l => string.Join(" ", l)));
+            Assert.Equal(9.0, Db.Scalar("Datos", "SELECT Cantidad FROM StockOut WHERE ArticuloID = 100"));
+            Assert.Equal("Ped 7 1", string.Join(" ", Db.Query("Impre", "SELECT Proceso, Fisica, Mesa FROM Buffer_Ges").Single()));
+            Assert.Equal(new[] { "CAÑA", "AGUA" }, Db.Query("Impre", "SELECT Descripcion FROM Buffer_Ped ORDER BY Posi").Select(l => l[0]));
+            Assert.Empty(Phone.Errors);
+        }
+
+                public override void Dispose()
         {
             Constantes.Const_General.VerCodBarras = false;
             base.Dispose();
