@@ -11,8 +11,7 @@ namespace CashMobile.Tests
         [Fact]
         public void J5_AbrirMesa()
         {
-            Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 3, @H, 1, @H, 1, 0, 0)", ("@H", DateTime.Now));
-            Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES (1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'A', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", DateTime.Now));
+            NotaEnviada();
             PlanoTrasLicencia();
             Db.Execute("Datos", "UPDATE Mesas SET Bloqueada = 5 WHERE Mesa = 2");
             Phone.Answers.Enqueue("Aceptar");
@@ -50,6 +49,13 @@ namespace CashMobile.Tests
         }
 
         bool sinNegativo;
+
+        /// <summary>Table 1 holds a sent order: 2 CAÑA, 3 diners.</summary>
+        void NotaEnviada()
+        {
+            Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 3, @H, 1, @H, 1, 0, 0)", ("@H", DateTime.Now));
+            Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES (1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'A', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", DateTime.Now));
+        }
 
         /// <summary>The plan, then table 1 opened by a tap.</summary>
         TpvPage AbrirMesa1()
@@ -166,6 +172,25 @@ namespace CashMobile.Tests
             Assert.Equal(9.0, Db.Scalar("Datos", "SELECT Cantidad FROM StockOut WHERE ArticuloID = 100"));
             Assert.Equal("Ped 7 1", string.Join(" ", Db.Query("Impre", "SELECT Proceso, Fisica, Mesa FROM Buffer_Ges").Single()));
             Assert.Equal(new[] { "CAÑA", "AGUA" }, Db.Query("Impre", "SELECT Descripcion FROM Buffer_Ped ORDER BY Posi").Select(l => l[0]));
+            Assert.Empty(Phone.Errors);
+        }
+
+        [Fact]
+        public void J11_AnularYSalir()
+        {
+            NotaEnviada();
+            var tpv = AbrirMesa1();
+            Phone.Select("cvGrupCu_Cajas", 1);
+            Phone.Answers.Enqueue("Continuar");
+            Phone.Tap("btnAnular");
+            Assert.Same(tpv, Phone.CurrentPage);
+            Phone.Answers.Enqueue("Anular y Salir");
+            Phone.Tap("btnAnular");
+            Assert.IsType<PlanoMesasPage>(Phone.CurrentPage);
+            Assert.Equal(new[] { "[Anular y Salir] [Continuar] [Cancelar]" }, Phone.Dialogs.Select(d => string.Join(" ", d.Buttons.Select(x => "[" + x + "]"))).Distinct());
+            Assert.Equal(0, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 1"));
+            Assert.Equal("100 2", string.Join(" ", Db.Query("Datos", "SELECT ArticuloID, Cantidad FROM Notas_Cu").Single()));
+            Assert.Equal(0, Db.Scalar("Impre", "SELECT COUNT(*) FROM Buffer_Ges"));
             Assert.Empty(Phone.Errors);
         }
 
