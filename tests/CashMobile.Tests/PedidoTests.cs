@@ -8,6 +8,37 @@ namespace CashMobile.Tests
     /// <summary>J5-J12: a table opened from the plan, its order taken, sent, cancelled or pre-billed.</summary>
     public class PedidoTests : Restaurante
     {
+        bool sinNegativo;
+
+        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789.</summary>
+        protected override void MasDatos()
+        {
+            Db.Execute("Datos", "UPDATE Empleado_Permi SET TPVNegativo = @N", ("@N", sinNegativo ? 0 : 1));
+            Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
+            Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
+            Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
+            Db.Execute("Datos", "INSERT INTO StockOut (CodigoLocal, ArticuloID, Descripcion, Familia, Cantidad, Estado, Activo) VALUES (1, 100, 'CAÑA', 1, 10, 1, 1)");
+            Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789')");
+            var cfg = Configuracion();
+            cfg.CodigoBarras = true;
+            Db.Execute("Config", "UPDATE CfCashMobile SET ConfigTPV = @Cfg", ("@Cfg", Newtonsoft.Json.JsonConvert.SerializeObject(cfg)));
+        }
+
+        /// <summary>Table 1 holds a sent order: 2 CAÑA, 3 diners.</summary>
+        void NotaEnviada()
+        {
+            Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 3, @H, 1, @H, 1, 0, 0)", ("@H", DateTime.Now));
+            Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES (1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'A', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", DateTime.Now));
+        }
+
+        /// <summary>The plan, then table 1 opened by a tap.</summary>
+        TpvPage AbrirMesa1()
+        {
+            PlanoTrasLicencia();
+            Phone.Tap("1 M1");
+            return (TpvPage)Phone.CurrentPage;
+        }
+
         [Fact]
         public void J5_AbrirMesa()
         {
@@ -28,45 +59,11 @@ namespace CashMobile.Tests
             Assert.IsType<TpvPage>(Phone.CurrentPage);
             Assert.Contains("lbMesa: 1", tpv);
             Assert.Contains("lbComensales: 3", tpv);
-            Assert.Contains("2 | CAÑA | 5,00", System.Text.RegularExpressions.Regex.Replace(tpv, " +\\|", " |"));
+            Assert.Matches("0: --- ORDEN 1 ---\n  1: 2 \\| CAÑA +\\| 5,00", tpv);
             Assert.Equal(2, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 1"));
             Assert.Equal(5, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 2"));
             Assert.Empty(Phone.Errors);
         }
-
-        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789.</summary>
-        protected override void MasDatos()
-        {
-            Db.Execute("Datos", "UPDATE Empleado_Permi SET TPVNegativo = @N", ("@N", sinNegativo ? 0 : 1));
-            Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
-            Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
-            Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
-            Db.Execute("Datos", "INSERT INTO StockOut (CodigoLocal, ArticuloID, Descripcion, Familia, Cantidad, Estado, Activo) VALUES (1, 100, 'CAÑA', 1, 10, 1, 1)");
-            Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789')");
-            var cfg = Configuracion();
-            cfg.CodigoBarras = true;
-            Db.Execute("Config", "UPDATE CfCashMobile SET ConfigTPV = @Cfg", ("@Cfg", Newtonsoft.Json.JsonConvert.SerializeObject(cfg)));
-        }
-
-        bool sinNegativo;
-
-        /// <summary>Table 1 holds a sent order: 2 CAÑA, 3 diners.</summary>
-        void NotaEnviada()
-        {
-            Db.Execute("Datos", "INSERT INTO Notas_Ca (CodigoLocal, Sala, Mesa, Cuenta, Estado, Personas, HoraApertura, OperadorAbre, HoraPedido, NumPedido, UltimMensaje, Promocion) VALUES (1, 0, 1, 0, 1, 3, @H, 1, @H, 1, 0, 0)", ("@H", DateTime.Now));
-            Db.Execute("Datos", "INSERT INTO Notas_Cu (CodigoLocal, Sala, Mesa, Cuenta, Posi, ArticuloID, Descripcion, Cantidad, Precio, Importe, PrecioBruto, ImporteBruto, Coste, PrecioIni, PrecioIniBruto, Prioridad, Tipo, Iva, IvaIncluido, Hora, Tarifa, Impresora, Impresora2, Impresora3, Impresora4, Menu, Operador) VALUES (1, 0, 1, 0, 1, 100, 'CAÑA', 2, 2.5, 5, 2.5, 5, 0.5, 2.5, 2.5, 1, 'A', 2, 1, @H, 1, 1, 0, 0, 0, 0, 1)", ("@H", DateTime.Now));
-        }
-
-        /// <summary>The plan, then table 1 opened by a tap.</summary>
-        TpvPage AbrirMesa1()
-        {
-            PlanoTrasLicencia();
-            Phone.Tap("1 M1");
-            return (TpvPage)Phone.CurrentPage;
-        }
-
-        void Dump() => System.IO.File.WriteAllText("/tmp/t2/s.txt", Phone.Screen() + "\n" + string.Join("\n", Phone.Dialogs) + "\n" + string.Join("\n", Phone.Errors) + System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(Home + "/Documents/Error_CM.html"), "<[^>]*>", ""));
-        string Nota() => System.Text.RegularExpressions.Regex.Replace(Phone.Screen(), " +\\|", " |");
 
         [Fact]
         public void J6_AnadirArticulo()
@@ -78,7 +75,6 @@ namespace CashMobile.Tests
             Assert.Contains("Entrar PRECIO", Phone.Screen());
             Phone.Tap("3");
             Phone.Tap("calculadora_aceptar.png");
-            Dump();
             Assert.Contains("1: VARIOS", Phone.Screen());
             Assert.Equal(new[] { 2.5, 3.0 }, tpv.LisNota.Select(l => l.PrecioBruto));
             Assert.Empty(Phone.Errors);
@@ -94,7 +90,6 @@ namespace CashMobile.Tests
             Phone.Tap("btnGrupoExtra");
             Phone.Select("cvExtraCa", 0);
             Phone.Select("cvExtraCu_Cajas", 0);
-            Dump();
             Assert.Contains("0: CAÑA\n  1: LIMON  *\n  2: AGUA", Phone.Screen());
             var extra = tpv.LisNota[1];
             Assert.Equal(("E", 200, 0.2, 1.0), (extra.Tipo, extra.ArticuloID, extra.PrecioBruto, extra.Cantidad));
@@ -111,13 +106,12 @@ namespace CashMobile.Tests
             Assert.Contains("lbNumero: CODIGO NO ENCONTRADO", Phone.Screen());
             foreach (var cifra in "789") Phone.Tap(cifra.ToString());
             Phone.Tap("calculadora_aceptar.png");
-            Dump();
             Assert.Contains("list lvNota: \n  0: AGUA", Phone.Screen());
             Assert.Equal(1.8, tpv.LisNota.Single().PrecioBruto);
             Assert.Empty(Phone.Errors);
         }
 
-[Fact]
+        [Fact]
         public void J9_EditarLineaPendiente()
         {
             var tpv = AbrirMesa1();
@@ -157,7 +151,7 @@ namespace CashMobile.Tests
             Assert.Contains("is hidden", Assert.Throws<Host.HostException>(() => Phone.Tap("-")).Message);
         }
 
-[Fact]
+        [Fact]
         public void J10_EnviarACocina()
         {
             var tpv = AbrirMesa1();
@@ -194,7 +188,21 @@ namespace CashMobile.Tests
             Assert.Empty(Phone.Errors);
         }
 
-                public override void Dispose()
+        [Fact]
+        public void J12_Proforma()
+        {
+            NotaEnviada();
+            AbrirMesa1();
+            Phone.Tap("btnProforma");
+            Assert.IsType<PlanoMesasPage>(Phone.CurrentPage);
+            Assert.Equal(2, Db.Scalar("Datos", "SELECT Estado FROM Notas_Ca WHERE Mesa = 1"));
+            Assert.Equal("Pro 5 1", string.Join(" ", Db.Query("Impre", "SELECT Proceso, Fisica, Mesa FROM Buffer_Ges").Single()));
+            Assert.Equal("1 Hacer Proforma", string.Join(" ", Db.Query("Datos", "SELECT Mesa, Detalle FROM Registros_Proforma").Single()));
+            Assert.Equal(0, Db.Scalar("Datos", "SELECT Bloqueada FROM Mesas WHERE Mesa = 1"));
+            Assert.Empty(Phone.Errors);
+        }
+
+        public override void Dispose()
         {
             Constantes.Const_General.VerCodBarras = false;
             base.Dispose();
