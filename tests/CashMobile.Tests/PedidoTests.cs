@@ -53,8 +53,8 @@ namespace CashMobile.Tests
             Phone.Answers.Enqueue("Aceptar");
             Phone.Tap("calculadora_aceptar.png");
             Assert.Contains("no existe", Phone.Dialogs.Last().Message);
-            Phone.Tap("btnEntrarMesa");
-            Phone.Tap("1 M1");
+            Phone.Tap("1");
+            Phone.Tap("calculadora_aceptar.png");
             string tpv = Phone.Screen();
             Assert.IsType<TpvPage>(Phone.CurrentPage);
             Assert.Contains("lbMesa: 1", tpv);
