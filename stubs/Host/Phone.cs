@@ -256,10 +256,8 @@ namespace Host
                 case ListView lv:
                     sb.AppendLine(head("list"));
                     var rows = Items(lv.ItemsSource);
-                    // A ListView's cells are its own templated items (made anew when its ItemsSource is set again).
-                    var cells = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
                     for (int i = 0; i < rows.Count; i++)
-                        sb.AppendLine($"  {i}: " + ContentText(lv.ItemTemplate == null ? null : cells[i], rows[i]) + (Equals(rows[i], lv.SelectedItem) ? "  *" : ""));
+                        sb.AppendLine($"  {i}: " + RowText(lv.ItemTemplate, rows[i], lv) + (Equals(rows[i], lv.SelectedItem) ? "  *" : ""));
                     break;
                 case ItemsView iv:
                     sb.AppendLine(head("collection"));
@@ -296,11 +294,7 @@ namespace Host
                 if (created is Element el) { el.Parent = container; el.BindingContext = item; }
                 made.AddOrUpdate(item, row = Tuple.Create(template, created));
             }
-            return ContentText(row.Item2, item);
-        }
-
-        static string ContentText(object content, object item)
-        {
+            var content = row.Item2;
             var texts = content switch
             {
                 TextCell tc => new[] { tc.Text, tc.Detail },
