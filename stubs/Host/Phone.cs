@@ -341,7 +341,9 @@ namespace Host
             {
                 var shown = Shown(page).ToList();
                 string text(Element e) => e switch { Label l => Text(l), Button b => b.Text, ImageButton ib => Source(ib.Source), Image im => Source(im.Source), _ => null };
-                named = shown.FirstOrDefault(e => text(e) == target)
+                // A tap goes to the button showing that text rather than to a label that happens to show it too (a keypad's display).
+                named = (mustBeEnabled ? shown.FirstOrDefault(e => e is Button b && b.Text == target) : null)
+                    ?? shown.FirstOrDefault(e => text(e) == target)
                     ?? shown.FirstOrDefault(e => string.Equals(text(e)?.Trim(), target.Trim(), StringComparison.OrdinalIgnoreCase))
                     ?? shown.FirstOrDefault(e => e is Entry en && en.Placeholder == target)
                     ?? throw new HostException(AllOf(page).Any(e => text(e) == target) ? $"'{target}' is hidden" : $"nothing named or showing '{target}' on the page");
