@@ -43,6 +43,14 @@ namespace CashMobile.Tests
             var fila = Db.Query("Config", "SELECT Descripcion, Terminal, IDTerminal FROM CfCashMobile WHERE NumeroCM = 1").Single();
             Assert.Equal(new object[] { "BARRA", Settings.Terminal, Environment.MachineName }, fila);
 
+            // Copying the till's configuration keeps this handheld's own settings (its waiter).
+            Phone.Answers.Enqueue("Si");
+            Phone.Answers.Enqueue("Aceptar");
+            Phone.Tap("btnCopiarCF");
+            Assert.StartsWith("Configuración Easy Cash cargada", Phone.Dialogs.Last().Message);
+            var copiada = Newtonsoft.Json.JsonConvert.DeserializeObject<Config.Cfg_Tpv>((string)Db.Scalar("Config", "SELECT ConfigTPV FROM CfCashMobile WHERE NumeroCM = 1"));
+            Assert.Equal((1, 0.0), (copiada.NumOperador, copiada.Tipo_Iva[4]));
+
             Config.Cfg_TimeOut.General = 1;
             Phone.Type("edConfigSource", "127.0.0.1,1");
             Phone.Answers.Enqueue("Aceptar");

@@ -153,7 +153,7 @@ namespace CashMobile.BD
                 utils _utils = new utils();
                 
                 Cfg_Tpv _cfg_tpv = new Cfg_Tpv();
-                await _cfg_tpv.CargarConfiguracionBD(_CodMobile);
+                _cfg_tpv = await _cfg_tpv.CargarConfiguracionBD(_CodMobile);
 
                 ConexionBD cnBD = new ConexionBD(_utils.ConexionConfig);
 
