@@ -77,34 +77,12 @@ namespace CashMobile.Clases
         /// <summary>
         /// Short press effect on an image button: it shrinks a little and comes back.
         /// </summary>
-        public static async Task Pulsacion(ImageButton _Boton)
-        {
-            try
-            {
-                await _Boton.ScaleTo(EscalaPulsacion, TiempoPulsacion);
-                await _Boton.ScaleTo(1, TiempoPulsacion);
-            }
-            catch (Exception ex)
-            {
-                new GestorErrores(FormError + "Error Pulsacion ImageButton", ex);
-            }
-        }
+        public static Task Pulsacion(ImageButton _Boton) => Escalar(_Boton, "ImageButton");
 
         /// <summary>
         /// Short press effect on an image used as a button.
         /// </summary>
-        public static async Task Pulsacion(Image _Imagen)
-        {
-            try
-            {
-                await _Imagen.ScaleTo(EscalaPulsacion, TiempoPulsacion);
-                await _Imagen.ScaleTo(1, TiempoPulsacion);
-            }
-            catch (Exception ex)
-            {
-                new GestorErrores(FormError + "Error Pulsacion Image", ex);
-            }
-        }
+        public static Task Pulsacion(Image _Imagen) => Escalar(_Imagen, "Image");
 
         /// <summary>
         /// Short press effect on the option buttons (a Frame holding a Label): the frame, and the
@@ -112,33 +90,26 @@ namespace CashMobile.Clases
         /// </summary>
         public static async Task Pulsacion(Frame _Marco, Label _Texto)
         {
-            try
-            {
-                _Texto.Opacity = 0.6;
-                await _Marco.ScaleTo(EscalaPulsacion, TiempoPulsacion);
-                await _Marco.ScaleTo(1, TiempoPulsacion);
-                _Texto.Opacity = 1;
-            }
-            catch (Exception ex)
-            {
-                _Texto.Opacity = 1;
-                new GestorErrores(FormError + "Error Pulsacion Frame", ex);
-            }
+            _Texto.Opacity = 0.6;
+            await Escalar(_Marco, "Frame");
+            _Texto.Opacity = 1;
         }
 
         /// <summary>
         /// Short press effect on a table of the floor plan (its number label).
         /// </summary>
-        public static async Task PulsacionMesa(Label _Mesa)
+        public static Task PulsacionMesa(Label _Mesa) => Escalar(_Mesa, "Mesa");
+
+        private static async Task Escalar(VisualElement _Elemento, string _Tipo)
         {
             try
             {
-                await _Mesa.ScaleTo(EscalaPulsacion, TiempoPulsacion);
-                await _Mesa.ScaleTo(1, TiempoPulsacion);
+                await _Elemento.ScaleTo(EscalaPulsacion, TiempoPulsacion);
+                await _Elemento.ScaleTo(1, TiempoPulsacion);
             }
             catch (Exception ex)
             {
-                new GestorErrores(FormError + "Error Pulsacion Mesa", ex);
+                new GestorErrores(FormError + "Error Pulsacion " + _Tipo, ex);
             }
         }
 
