@@ -10,7 +10,9 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
+using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using CashMobile.Clases;
@@ -249,6 +251,12 @@ namespace Host
                 case Image im when name != null || im.GestureRecognizers.Count > 0: sb.AppendLine(head("image") + Source(im.Source)); break;
                 case Entry en: sb.AppendLine(head("entry") + "\"" + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + "\"" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " (" + en.Placeholder + ")")); break;
                 case Editor ed: sb.AppendLine(head("editor") + "\"" + ed.Text + "\""); break;
+                case Switch sw: sb.AppendLine(head("switch") + (sw.IsToggled ? "on" : "off")); break;
+                case Stepper st: sb.AppendLine(head("stepper") + Number(st.Value) + " (" + Number(st.Minimum) + ".." + Number(st.Maximum) + ")"); break;
+                case WebView wv:
+                    sb.AppendLine(head("web"));
+                    foreach (var line in WebText((wv.Source as HtmlWebViewSource)?.Html)) sb.AppendLine("  " + line);
+                    break;
                 case Picker pk:
                     sb.AppendLine(head("picker") + (pk.SelectedIndex >= 0 && pk.SelectedIndex < pk.Items.Count ? pk.Items[pk.SelectedIndex] : "(none)")
                         + " of [" + string.Join("|", pk.Items) + "]" + (string.IsNullOrEmpty(pk.Title) ? "" : " (" + pk.Title + ")"));
@@ -267,6 +275,19 @@ namespace Host
                         sb.AppendLine($"  {i}: " + RowText(iv.ItemTemplate, items[i], iv) + (sel != null && Equals(items[i], sel) ? "  *" : ""));
                     break;
             }
+        }
+
+        static string Number(double d) => d.ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>The lines a browser shows of a page: style, script and display:none blocks left out,
+        /// line breaks only from br, block tags and inside pre; tags dropped, entities decoded.</summary>
+        static IEnumerable<string> WebText(string html)
+        {
+            const RegexOptions o = RegexOptions.Singleline | RegexOptions.IgnoreCase;
+            html = Regex.Replace(html ?? "", @"<(style|script)\b.*?</\1\s*>|<(\w+)\b[^>]*display:\s*none[^>]*>.*?</\2\s*>", "", o);
+            html = Regex.Replace(html, @"<pre\b.*?</pre\s*>|\s+", m => m.Value.StartsWith("<") ? m.Value.Replace("\n", "<br>") : " ", o);
+            html = Regex.Replace(html, @"</?(br|p|div|pre|tr|li|h\d|table)\b[^>]*>", "\n", o);
+            return WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", "")).Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0);
         }
 
         static string Text(Label l) => l.FormattedText?.ToString() ?? l.Text;
@@ -411,6 +432,21 @@ namespace Host
             int i = int.TryParse(indexOrText, out var n) ? n : pk.Items.ToList().FindIndex(x => Match(indexOrText, x));
             if (i < 0 || i >= pk.Items.Count) throw new HostException($"{target} has no item '{indexOrText}'");
             ((IElementController)pk).SetValueFromRenderer(Picker.SelectedIndexProperty, i);
+        });
+
+        /// <summary>Sets a switch (on|off) or a stepper (a value within its range) as its renderer does.</summary>
+        public void Set(string target, string value) => Run(() =>
+        {
+            _lastTapped = null;
+            var e = FindOnPage(target, true);
+            if (e is Switch sw && (value == "on" || value == "off"))
+                ((IElementController)sw).SetValueFromRenderer(Switch.IsToggledProperty, value == "on");
+            else if (e is Stepper st && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var v))
+            {
+                if (v < st.Minimum || v > st.Maximum) throw new HostException($"{target} takes {Number(st.Minimum)}..{Number(st.Maximum)}, not {value}");
+                ((IElementController)st).SetValueFromRenderer(Stepper.ValueProperty, v);
+            }
+            else throw new HostException(e is Switch ? $"{target} is a switch: on or off" : e is Stepper ? $"{target} is a stepper: a number" : $"{target} is not a switch or a stepper");
         });
 
         /// <summary>Taps row index of a ListView, or selects item index of a CollectionView.</summary>

@@ -9,7 +9,7 @@ namespace Host
     public static class Program
     {
         const string Help = "commands: tap NAME|TEXT | type NAME TEXT | enter NAME TEXT (type + Completed) | pick NAME INDEX|TEXT"
-            + " | select NAME INDEX | answer [TEXT] | back | show | quit";
+            + " | select NAME INDEX | set NAME on|off|VALUE | answer [TEXT] | back | show | quit";
 
         public static int Main(string[] args)
         {
@@ -41,6 +41,7 @@ namespace Host
                         case "enter": phone.Type(name, text, complete: true); break;
                         case "pick": phone.Pick(name, text); break;
                         case "select": phone.Select(name, int.TryParse(text, out var row) ? row : -1); break;
+                        case "set": phone.Set(name, text); break;
                         case "answer": phone.Answer(rest); break;
                         case "back": phone.Back(); break;
                         case "show": Console.WriteLine(phone.Screen()); continue;

@@ -73,7 +73,7 @@ namespace CashMobile.Tests
             Phone.Tap("btnLeer");
             long tamano = new FileInfo(Log).Length;
             Assert.Contains(tamano + " bytes", Phone.Screen());
-            Assert.Contains("Licencia no Valida", Phone.Run(() => ((HtmlWebViewSource)Phone.CurrentPage.FindByName<WebView>("wvErrores").Source).Html));
+            Assert.Contains("Licencia no Valida", Phone.Screen().Split("web wvErrores:")[1]);
             Phone.Tap("btnBorrar");
             Assert.Contains("lbInfo: 0 bytes", Phone.Screen());
             Assert.False(File.Exists(Log));
@@ -151,7 +151,7 @@ namespace CashMobile.Tests
             Db.Execute("Config", "UPDATE CfCashMobile SET FEdit = NULL");
             MenuBP("Test WIFI");
             Assert.IsType<TestConexion>(Phone.CurrentPage);
-            Phone.Run(() => Phone.CurrentPage.FindByName<Switch>("swTestBD").IsToggled = true);
+            Phone.Set("swTestBD", "on");
             Phone.TimeoutMs = 1000;
             Phone.Tap("btnIniciar");
             Phone.Tap("btnDetener");
