@@ -10,7 +10,7 @@ namespace CashMobile.Tests
     {
         bool sinNegativo;
 
-        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789.</summary>
+        /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789, LIMON (in no group) 456.</summary>
         protected override void MasDatos()
         {
             Db.Execute("Datos", "UPDATE Empleado_Permi SET TPVNegativo = @N", ("@N", sinNegativo ? 0 : 1));
@@ -18,7 +18,7 @@ namespace CashMobile.Tests
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
             Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
             Db.Execute("Datos", "INSERT INTO StockOut (CodigoLocal, ArticuloID, Descripcion, Familia, Cantidad, Estado, Activo) VALUES (1, 100, 'CAÑA', 1, 10, 1, 1)");
-            Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789')");
+            Db.Execute("Datos", "INSERT INTO Articulo_CBarras (CodigoLocal, ArticuloID, CodigoBarras) VALUES (1, 101, '789'), (1, 200, '456')");
             var cfg = Configuracion();
             cfg.CodigoBarras = true;
             Db.Execute("Config", "UPDATE CfCashMobile SET ConfigTPV = @Cfg", ("@Cfg", Newtonsoft.Json.JsonConvert.SerializeObject(cfg)));
@@ -108,6 +108,9 @@ namespace CashMobile.Tests
             Phone.Tap("calculadora_aceptar.png");
             Assert.Contains("list lvNota: \n  0: AGUA", Phone.Screen());
             Assert.Equal(1.8, tpv.LisNota.Single().PrecioBruto);
+            foreach (var cifra in "456") Phone.Tap(cifra.ToString());
+            Phone.Tap("calculadora_aceptar.png");
+            Assert.Equal(("LIMON", 200), (tpv.LisNota.Last().Descripcion, tpv.LisNota.Last().ArticuloID));
             Assert.Empty(Phone.Errors);
         }
 

@@ -39,7 +39,7 @@ namespace CashMobile.BD
                 // tariff, ordered by tariff first.
                 cnBD.SQL = "SELECT Cu.Grupo "+      //(0)
                            "      ,Cu.Posi "+      //(1)
-                           "      ,Cu.ArticuloID "+    //(2)
+                           "      ,B.ArticuloID "+    //(2)
                            "      ,A.Descripcion "+    //(3)
                            "      ,T.Tarifa "+         //(4)
                            "      ,T.Precio "+         //(5)
@@ -203,8 +203,8 @@ namespace CashMobile.BD
                         _iCodBarras.CodigoBarras = cnBD.leer(24).ToString().Trim();
                     }
 
-                    // The article ID is taken from the Grup_Cu column, so it stays 0 when that
-                    // join finds no row.
+                    // The article ID is taken from the barcode table, so it is set even when the
+                    // Grup_Cu join finds no row.
                     _iCodBarras.ArticuloID = _iGrupCu.ArticuloID;
                     
 
