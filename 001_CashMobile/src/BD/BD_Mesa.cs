@@ -127,24 +127,42 @@ namespace CashMobile.BD
                 cnBD.cerrarLectura();
                 cnBD.cerrarConexion();
 
-                // The read and the UPDATE run as two separate statements with no condition on
-                // Bloqueada in the UPDATE. Two terminals passing this check together can both
-                // write, and the last one to write holds the lock.
+                // The UPDATE only writes while the table is still free or already held by this
+                // terminal, and the value read back afterwards decides who holds the lock.
                 if (_Bloqueada != 0) {return _Bloqueada; }
                 
                 ConexionBD cnBD1 = new ConexionBD(_utils.ConexionDatos);
                 cnBD1.SQL = "UPDATE Mesas" +
                             "   SET Bloqueada = @Param2" +
-                            " WHERE CodigoLocal = @Param0 AND Mesa = @Param1";
+                            " WHERE CodigoLocal = @Param0 AND Mesa = @Param1" +
+                            "   AND (Bloqueada = 0 OR Bloqueada = @Param3)";
 
                 cnBD1.borraParams();
                 cnBD1.anadeParametro("@Param0", _CodigoLocal);
                 cnBD1.anadeParametro("@Param1", _Mesa);
                 cnBD1.anadeParametro("@Param2", _Terminal);
+                cnBD1.anadeParametro("@Param3", _Terminal);
                 await cnBD1.abrirConexion();
                 await cnBD1.ejecutar();
                 cnBD1.cerrarConexion();
-                _Result = _Bloqueada;
+
+                ConexionBD cnBD2 = new ConexionBD(_utils.ConexionDatos);
+                cnBD2.SQL = "SELECT Bloqueada" +
+                            "  FROM Mesas" +
+                            "  WHERE CodigoLocal = @Param0 AND Mesa = @Param1";
+                cnBD2.borraParams();
+                cnBD2.anadeParametro("@Param0", _CodigoLocal);
+                cnBD2.anadeParametro("@Param1", _Mesa);
+                await cnBD2.abrirConexion();
+                await cnBD2.ejecutar();
+                int _Actual = -1;
+                if (await cnBD2.siguiente())
+                {
+                    if (!await cnBD2.esNulo(0)) { _Actual = int.Parse(cnBD2.leer(0).ToString()); }
+                }
+                cnBD2.cerrarLectura();
+                cnBD2.cerrarConexion();
+                _Result = (_Actual == _Terminal) ? 0 : (_Actual == 0 ? -1 : _Actual);
             }
             catch (Exception e)
             {
