@@ -53,6 +53,17 @@ namespace CashMobile.Tests
         }
 
         [Fact]
+        public void J13_ElIvaDescuentaLaBaseCero()
+        {
+            PlanoTrasLicencia();
+            Db.Execute("Datos", "UPDATE Notas_Cu SET Iva = 0 WHERE ArticuloID = 101");
+            Phone.Tap("1 M1");
+            Phone.Tap("btnFactura");
+            Phone.Tap("btnFactura");
+            Assert.Equal("6,8|1,8|4,55|0,45", Filas("Datos", "SELECT TotalFactura, Base0, Base2, Iva FROM Ticket_Ca"));
+        }
+
+        [Fact]
         public void J14_CambiaAMesaLibreYJuntaConMesaOcupada()
         {
             var plano = PlanoTrasLicencia();

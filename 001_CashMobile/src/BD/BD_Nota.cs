@@ -2491,9 +2491,9 @@ namespace CashMobile.BD
                 cnBD.anadeParametro("@Param16", utils.FormateaDOUBLE(Base[2], Const_General.DecimalesMoneda));
                 cnBD.anadeParametro("@Param17", utils.FormateaDOUBLE(Base[3], Const_General.DecimalesMoneda));
                 cnBD.anadeParametro("@Param18", utils.FormateaDOUBLE(Base[4], Const_General.DecimalesMoneda));
-                // The VAT amount is the invoice total minus bases 1 to 4. Base 0 is left out of
-                // the subtraction.
-                cnBD.anadeParametro("@Param19", utils.FormateaDOUBLE(_Obj_Total.Total - (utils.FormateaDOUBLE(Base[1], Const_General.DecimalesMoneda) +
+                // The VAT amount is the invoice total minus bases 0 to 4.
+                cnBD.anadeParametro("@Param19", utils.FormateaDOUBLE(_Obj_Total.Total - (utils.FormateaDOUBLE(Base[0], Const_General.DecimalesMoneda) +
+                                                                                          utils.FormateaDOUBLE(Base[1], Const_General.DecimalesMoneda) +
                                                                                           utils.FormateaDOUBLE(Base[2], Const_General.DecimalesMoneda) +
                                                                                           utils.FormateaDOUBLE(Base[3], Const_General.DecimalesMoneda) +
                                                                                           utils.FormateaDOUBLE(Base[4], Const_General.DecimalesMoneda)), Const_General.DecimalesMoneda));
@@ -3633,14 +3633,19 @@ namespace CashMobile.BD
                         try
                         {
                             // A proforma older than MinutosProforma is reported as state 3. Both
-                            // times are compared as HHMM integers with the minutes added on
-                            // directly. For example, 12:10 becomes 1210, and with 30 minutes the
-                            // limit is 1240.
+                            // times are converted to minutes since midnight, and a proforma taken
+                            // before midnight counts the minutes across it. For example, 12:10
+                            // with 30 minutes expires after 12:40.
                             if (MinutosProforma > 0 && int.Parse(cnBD.leer(1).ToString()) == 2 && (!await cnBD.esNulo(2)))
                             {
-                                int HorMinutosHora = (DateTime.Now.Hour * 100) + DateTime.Now.Minute;
-                                int HorMinutosBD = Convert.ToDateTime(cnBD.leer(2).ToString()).Hour * 100 + Convert.ToDateTime(cnBD.leer(2).ToString()).Minute;
-                                if (HorMinutosHora > HorMinutosBD + MinutosProforma)
+                                int HorMinutosHora = (DateTime.Now.Hour * 60) + DateTime.Now.Minute;
+                                int HorMinutosBD = Convert.ToDateTime(cnBD.leer(2).ToString()).Hour * 60 + Convert.ToDateTime(cnBD.leer(2).ToString()).Minute;
+                                int MinutosPasados = HorMinutosHora - HorMinutosBD;
+                                if (MinutosPasados < 0)
+                                {
+                                    MinutosPasados += 24 * 60;
+                                }
+                                if (MinutosPasados > MinutosProforma)
                                 {
                                     Resultado = 3;
                                 }
