@@ -372,7 +372,13 @@ namespace CashMobile
         {
             try
             {
-                lbNumero.Text = lbNumero.Text + "0";
+                double lbNum_Actual = 0;
+                double.TryParse(lbNumero.Text + "0", out lbNum_Actual);
+
+                if (string.IsNullOrEmpty(lbNumero.Text) || lbNum_Actual < _Cf_Calculadora.MaxNumero)
+                {
+                    lbNumero.Text = lbNumero.Text + "0";
+                }
             }
             catch
             {
