@@ -567,10 +567,8 @@ namespace CashMobile.Clases
         {
             try
             {
-                // A DateTime left at its default value prints as this short date only under
-                // cultures that use a dd/MM/yyyy or MM/dd/yyyy format, so the check depends on the
-                // device culture.
-                if (dParam.ToShortDateString() != "01/01/0001")
+                // A DateTime left at its default value is bound as a null date.
+                if (dParam != DateTime.MinValue)
                 {
                     if(!this.cmdConexion.Parameters.Contains(strNombre))
                     {
@@ -585,11 +583,11 @@ namespace CashMobile.Clases
                 {
                     if (!this.cmdConexion.Parameters.Contains(strNombre))
                     {
-                        this.cmdConexion.Parameters.AddWithValue(strNombre, SqlDbType.Timestamp);
+                        this.cmdConexion.Parameters.Add(strNombre, SqlDbType.DateTime).Value = DBNull.Value;
                     }
                     else
                     {
-                        this.cmdConexion.Parameters[strNombre].Value = SqlDbType.Timestamp;
+                        this.cmdConexion.Parameters[strNombre].Value = DBNull.Value;
                     }
                 }
             }
