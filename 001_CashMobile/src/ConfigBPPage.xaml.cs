@@ -455,7 +455,7 @@ namespace CashMobile
 
             }
             catch (Exception ex)
-            { var _GestorError = new GestorErrores(FormError + "Error al guardar Configuracion en BP", ex); }
+            { var _GestorError = new GestorErrores(FormError + "Error al guardar Configuracion en BP", ex); throw; }
         }
 
         private void PorDefecto()
