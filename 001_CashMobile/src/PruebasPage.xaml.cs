@@ -414,7 +414,10 @@ namespace CashMobile
                 // becomes "05" and is shown as "5".
                 double.TryParse(lbNumero.Text, out d);
 
-                lbNumero.Text = d.ToString();
+                if (!(lbNumero.Text.Contains(",")))
+                {
+                    lbNumero.Text = d.ToString();
+                }
             }
             catch
             {
