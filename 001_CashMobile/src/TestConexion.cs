@@ -170,6 +170,11 @@ namespace CashMobile
 
         private async void BtnIniciar_Pressed(System.Object sender, System.EventArgs e)
         {
+            if (_IniciarTest)
+            {
+                return;
+            }
+
             // Counters are reset on each start, so figures from an earlier run are not carried
             // over.
             _Bucle = 0;
@@ -209,7 +214,7 @@ namespace CashMobile
 
                 // Labels may only be changed on the main thread. The OK/KO counters are read when
                 // this lambda runs, not when the tests finished.
-                Device.BeginInvokeOnMainThread(() =>
+                await Device.InvokeOnMainThreadAsync(() =>
                 {
                     // _Bucle is only incremented here, so the shown count is the number of passes
                     // that reached the screen.
@@ -535,7 +540,7 @@ namespace CashMobile
             }
             catch (Exception ex)
             {
-                { lbErrores.Text += ex.Message; }
+                { Device.BeginInvokeOnMainThread(() => lbErrores.Text += ex.Message); }
             }
             finally
             {
