@@ -76,6 +76,7 @@ namespace CashMobile
             catch (Exception _Ex)
             {
                 new GestorErrores(FormError + "Error al Enviar Nota", _Ex, "");
+                _Result = false;
             }
             return _Result;
         }
