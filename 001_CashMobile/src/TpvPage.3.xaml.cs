@@ -517,6 +517,7 @@ namespace CashMobile
             catch (Exception ex)
             {
                 new GestorErrores(FormError + "Error al procesar nota", ex, "");
+                _Correcto = false;
             }
             return _Correcto;
         }
