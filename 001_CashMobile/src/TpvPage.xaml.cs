@@ -339,10 +339,9 @@ namespace CashMobile
 
                 cvGrupCuCajasLayout.Span = _Cfg_Tpv.GrupCu_ColumnasCuadro;
 
-                // Selects the first entry of the unfiltered list, which may not be among the
-                // filtered, ordered items shown in cvGrupCa; an empty list throws here and is
-                // caught by the outer handler, leaving the rest of the setup undone.
-                cvGrupCa.SelectedItem = GrupCa.Lis_GrupCa[0];
+                // Selects the first of the filtered, ordered items shown in cvGrupCa, or nothing
+                // when no group is shown.
+                cvGrupCa.SelectedItem = cvGrupCa.ItemsSource.Cast<object>().FirstOrDefault();
                 cvGrupCu_Cajas.IsVisible = !_Cfg_Tpv.GrupCu_TipoLista;
                 cvExtraCu_Cajas.IsVisible = !_Cfg_Tpv.GrupCu_TipoLista;
                 cvComboCu_Cajas.IsVisible = !_Cfg_Tpv.GrupCu_TipoLista;
@@ -404,9 +403,9 @@ namespace CashMobile
                 frPromocion.IsVisible = false;
                 frTarifa.IsVisible = false;
 
-                // Same as the group selection: index 0 of the full extras list, which throws when
-                // the list is empty.
-                cvExtraCa.SelectedItem = ExtraCa.Lis_ExtraCa[0];
+                // Same as the group selection: the first of the extras shown in cvExtraCa, or
+                // nothing when none is shown.
+                cvExtraCa.SelectedItem = cvExtraCa.ItemsSource.Cast<object>().FirstOrDefault();
                 MostraGrupo = "GRUPO";
                 CanExtras = 0;
                 // Starts on the group view with no extras counted.
@@ -522,7 +521,7 @@ namespace CashMobile
 
         /// <summary>
         /// Returns true when the note is sent or there is nothing to send, and false when the link
-        /// test fails. An exception leaves the initial true, so the caller still leaves the table.
+        /// test fails or an exception occurs, so the caller stays at the table.
         /// </summary>
         private async Task<bool> OnBtnEnviar()
         {
@@ -553,6 +552,7 @@ namespace CashMobile
             catch (Exception err)
             {
                 new GestorErrores(FormError + "Error al Enviar Nota", err, "");
+                _Result = false;
             }
 
             return _Result;

@@ -8,12 +8,13 @@ namespace CashMobile.Tests
     /// <summary>J5-J12: a table opened from the plan, its order taken, sent, cancelled or pre-billed.</summary>
     public class PedidoTests : Restaurante
     {
-        bool sinNegativo;
+        bool sinNegativo, sinExtras;
 
         /// <summary>VARIOS (price asked: its tariff price is Cfg PrecioVarios, -0.01); AGUA has barcode 789, LIMON (in no group) 456.</summary>
         protected override void MasDatos()
         {
             Db.Execute("Datos", "UPDATE Empleado_Permi SET TPVNegativo = @N", ("@N", sinNegativo ? 0 : 1));
+            if (sinExtras) Db.Execute("Datos", "DELETE FROM Extra_Ca");
             Db.Execute("Datos", "INSERT INTO Articulo (CodigoLocal, ArticuloID, Descripcion, Extras, CantExtras, Coste, Prioridad, Menu, TipoIva, Impresora, Impresora2, Impresora3, Impresora4, Familia, Color) VALUES (1, 102, 'VARIOS', 0, 0, 0, 1, 0, 2, 1, 0, 0, 0, 1, 1)");
             Db.Execute("Datos", "INSERT INTO Grup_Cu (CodigoLocal, Grupo, Posi, ArticuloID, Activo) VALUES (1, 1, 30, 102, 1)");
             Db.Execute("Datos", "INSERT INTO Tarifa_cu (CodigoLocal, ArticuloID, Tarifa, Precio) VALUES (1, 102, 1, -0.01)");
@@ -78,6 +79,14 @@ namespace CashMobile.Tests
             Assert.Contains("1: VARIOS", Phone.Screen());
             Assert.Equal(new[] { 2.5, 3.0 }, tpv.LisNota.Select(l => l.PrecioBruto));
             Assert.Empty(Phone.Errors);
+        }
+
+        [Fact]
+        public void J6_SinExtrasTambienMuestraLosArticulos()
+        {
+            sinExtras = true;
+            AbrirMesa1();
+            Assert.Contains("collection cvGrupCu_Cajas: \n  0: CAÑA\n  1: AGUA", Phone.Screen());
         }
 
         [Fact]
