@@ -11,8 +11,8 @@ namespace MobileCash.Shared
     {
         /// <summary>
         /// Built on first access to Instance, once per process; if the NLog config file is missing
-        /// the factory stays null, so callers of Instance.GetCurrentClassLogger get a
-        /// NullReferenceException.
+        /// the factory has no configuration, so loggers from Instance.GetCurrentClassLogger
+        /// write nothing.
         /// </summary>
         private static Lazy<LogFactory> _instance = new Lazy<LogFactory>(BuildLogFactory);
         public static LogFactory Instance => _instance.Value;
@@ -47,8 +47,8 @@ namespace MobileCash.Shared
                 Console.WriteLine("");
                 Console.WriteLine("");
 
-                // Returns null rather than throwing; the console banner is the only signal.
-                return null;
+                // Returns an unconfigured factory rather than throwing; the console banner is the only signal.
+                return new LogFactory();
             }
 
             var logFactory = new LogFactory();
