@@ -114,17 +114,17 @@ namespace MobileCash.Shared.Commands
             return Encoding.UTF8.GetBytes(json);
         }
 
-        public static new CargaConfigInicialResponse Deserialize(string json)
+        public static new CargaMesasPlanoResponse Deserialize(string json)
         {
             if (string.IsNullOrWhiteSpace(json))
                 throw new ArgumentNullException(nameof(json));
 
-            var result = JsonConvert.DeserializeObject<CargaConfigInicialResponse>(json);
+            var result = JsonConvert.DeserializeObject<CargaMesasPlanoResponse>(json);
 
             return result;
         }
 
-        public static new CargaConfigInicialResponse Deserialize(byte[] data)
+        public static new CargaMesasPlanoResponse Deserialize(byte[] data)
         {
             if (data == null || data.Length == 0)
                 throw new ArgumentNullException(nameof(data), "data cannot be null or empty");
