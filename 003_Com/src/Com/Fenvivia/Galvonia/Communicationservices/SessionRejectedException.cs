@@ -43,7 +43,7 @@ namespace Com.Fenvivia.Galvonia.Communicationservices
         {
             // Skips creating a Java object when this peer is being activated for an exception that
             // Java has already made.
-            if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
+            if (((global::Java.Lang.Throwable) this).Handle != IntPtr.Zero)
                 return;
 
             // A null message becomes a Java null. The local string reference is freed even if
