@@ -109,8 +109,8 @@ namespace OCSWrapperClient
                     }
 
                     var response = CargaCamarerosResponse.Deserialize(json);
-                    // The token is cleared only here, when a reply arrives. That frees the slot so
-                    // the next CargaCamareros call gets a fresh token.
+                    // The token is cleared here when a reply arrives, or in CargaCamareros on a
+                    // failure. That frees the slot so the next CargaCamareros call gets a fresh token.
                     _CamarerosToken = null;
                     // TrySetResult is used so a second reply for the same task does not throw. It
                     // also covers a reply that arrives after the caller has stopped waiting.
@@ -150,6 +150,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CamarerosToken, "CargaCamareros");
+                _CamarerosToken = null;
                 return null;
             }
         }
@@ -196,6 +197,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CamareroToken, "CargaPermisos");
+                _CamareroToken = null;
                 return null;
             }
         }
@@ -242,6 +244,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaCfgTpvToken, "CargarConfiguracion");
+                _CargaCfgTpvToken = null;
                 return null;
             }
         }
@@ -288,6 +291,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _GuardaCfgTpvToken, "GuardarConfiguracion");
+                _GuardaCfgTpvToken = null;
                 return false;
             }
         }
@@ -333,6 +337,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CopiarConfiguracionToken, "CopiarConfiguracion");
+                _CopiarConfiguracionToken = null;
                 return null;
             }
         }
@@ -374,6 +379,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaNombreClienteToken, "CargaNombreCliente");
+                _CargaNombreClienteToken = null;
                 return  null;
             }
         }
@@ -416,6 +422,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ClientesEnCuentaToken, "CargaClientesEnCuenta");
+                _ClientesEnCuentaToken = null;
                 return null;
             }
         }
@@ -458,6 +465,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CodBarrasToken, "CargaCodBarras");
+                _CodBarrasToken = null;
                 return null;
             }
         }
@@ -499,6 +507,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ComboCuToken, "CargarComboCu");
+                _ComboCuToken = null;
                 return null;
             }
         }
@@ -531,7 +540,7 @@ namespace OCSWrapperClient
             {
                 if (_ComprobarCodigoClienteToken != null)
                 {
-                    new GestorErrores("token esta en uso: " + _ComboCuToken, "CargarComboCu");
+                    new GestorErrores("token esta en uso: " + _ComprobarCodigoClienteToken, "ComprobarCodigoCliente");
                 }
                 else
                 {
@@ -543,7 +552,8 @@ namespace OCSWrapperClient
             }
             catch
             {
-                new GestorErrores("reseteamos token por timeout: " + _ComboCuToken, "CargarComboCu");
+                new GestorErrores("reseteamos token por timeout: " + _ComprobarCodigoClienteToken, "ComprobarCodigoCliente");
+                _ComprobarCodigoClienteToken = null;
                 return true;
             }
         }
@@ -589,6 +599,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ComprobarFechaToken, "ComprobarFecha");
+                _ComprobarFechaToken = null;
                 return false;
             }
         }
@@ -635,6 +646,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ComprobarVersionCMToken, "ComprobarVersionCM");
+                _ComprobarVersionCMToken = null;
                 return null;
             }
         }
@@ -681,6 +693,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _ComprobarLicenciaToken, "ComprobarLicencia");
+                _ComprobarLicenciaToken = null;
                 return false;
             }
         }
@@ -727,6 +740,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ComprobarRecargarDatosToken, "ComprobarRecargarDatos");
+                _ComprobarRecargarDatosToken = null;
                 return false;
             }
         }
@@ -772,6 +786,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CompruebaMenuToken, "CompruebaCabMenu");
+                _CompruebaMenuToken = null;
                 return false;
             }
         }
@@ -814,6 +829,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarCodigosMobileToken, "CargarCodigosMobile");
+                _CargarCodigosMobileToken = null;
                 return null;
             }
         }
@@ -856,6 +872,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarCodigoClienteToken, "CargarCodigoCliente");
+                _CargarCodigoClienteToken = null;
                 return null;
             }
         }
@@ -898,6 +915,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarNombreMobileToken, "CargarNombreMobile");
+                _CargarNombreMobileToken = null;
                 return null;
             }
         }
@@ -944,6 +962,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _GuardarConfiguracionToken, "GuardarConfiguracion");
+                _GuardarConfiguracionToken = null;
                 return null;
             }
         }
@@ -989,6 +1008,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _TestearConexionesToken, "TestearConexiones");
+                _TestearConexionesToken = null;
                 return null;
             }
         }
@@ -1031,6 +1051,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarCentrosVentaToken, "CargarCentrosVenta");
+                _CargarCentrosVentaToken = null;
                 return null;
             }
         }
@@ -1073,6 +1094,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarSeriesFacturasToken, "CargarSeriesFacturas");
+                _CargarSeriesFacturasToken = null;
                 return null;
             }
         }
@@ -1115,6 +1137,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarCodigosImpresionToken, "CargarCodigosImpresion");
+                _CargarCodigosImpresionToken = null;
                 return null;
             }
         }
@@ -1157,6 +1180,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarCodigosLocalToken, "CargarCodigosLocal");
+                _CargarCodigosLocalToken = null;
                 return null;
             }
         }
@@ -1201,6 +1225,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaConfiguracionInicialToken, "CargaConfiguracionInicial");
+                _CargaConfiguracionInicialToken = null;
                 return null;
             }
         }
@@ -1242,6 +1267,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaEmpleadoToken, "CargaEmpleado");
+                _CargaEmpleadoToken = null;
                 return null;
             }
         }
@@ -1284,6 +1310,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaExtraCaToken, "CargaExtraCa");
+                _CargaExtraCaToken = null;
                 return null;
             }
 
@@ -1327,6 +1354,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaExtraCuToken, "CargaExtraCu");
+                _CargaExtraCuToken = null;
                 return null;
             }
         }
@@ -1373,6 +1401,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _FacturarMesaAsyncToken, "FacturarMesaAsync");
+                _FacturarMesaAsyncToken = null;
                 return false;
             }
         }
@@ -1417,6 +1446,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaFormasCobroToken, "CargaFormasCobro");
+                _CargaFormasCobroToken = null;
                 return null;
             }
         }
@@ -1459,6 +1489,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaGrupCaToken, "CargaGrupCa");
+                _CargaGrupCaToken = null;
                 return null;
             }
         }
@@ -1501,6 +1532,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaGrupCuToken, "CargaGrupCu");
+                _CargaGrupCuToken = null;
                 return null;
             }
         }
@@ -1543,6 +1575,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarHistoNotaToken, "CargarHistoNota");
+                _CargarHistoNotaToken = null;
                 return null;
             }
         }
@@ -1585,6 +1618,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaImpresorasToken, "CargaImpresoras");
+                _CargaImpresorasToken = null;
                 return null;
             }
         }
@@ -1627,6 +1661,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaMensaCocToken, "CargaMensaCoc");
+                _CargaMensaCocToken = null;
                 return null;
             }
         }
@@ -1673,6 +1708,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _MensajeCocinaToken, "MensajeCocina");
+                _MensajeCocinaToken = null;
                 return false;
             }
         }
@@ -1715,6 +1751,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaMesaToken, "CargaMesa");
+                _CargaMesaToken = null;
                 return null;
             }
         }
@@ -1761,6 +1798,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _BloquearMesaToken, "BloquearMesa");
+                _BloquearMesaToken = null;
                 return -1;
             }
         }
@@ -1806,6 +1844,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _DesBloquearMesaToken, "DesBloquearMesa");
+                _DesBloquearMesaToken = null;
                 return false;
             }
         }
@@ -1852,6 +1891,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _MesaBloqueadaToken, "MesaBloqueada");
+                _MesaBloqueadaToken = null;
                 return -1;
             }
         }
@@ -1898,6 +1938,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _ProcesarModificarNotaAsyncToken, "ProcesarModificarNotaAsync");
+                _ProcesarModificarNotaAsyncToken = null;
                 return new Obj_Result_IntStr(false, 0, "");
             }
         }
@@ -1943,6 +1984,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _ImprimirProformaToken, "ImprimirProforma");
+                _ImprimirProformaToken = null;
                 return false;
             }
         }
@@ -1988,6 +2030,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CambiaMesaToken, "CambiaMesa");
+                _CambiaMesaToken = null;
                 return new Obj_Result_IntStr(false, -1, "");
             }
         }
@@ -2029,6 +2072,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaTotalesNotaToken, "CargaTotalesNota");
+                _CargaTotalesNotaToken = null;
                 return null;
             }
         }
@@ -2071,6 +2115,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarNotaCaToken, "CargarNotaCa");
+                _CargarNotaCaToken = null;
                 return null;
             }
         }
@@ -2117,6 +2162,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _EstadoMesaToken, "EstadoMesa");
+                _EstadoMesaToken = null;
                 return new Obj_EstadoMesa();
             }
         }
@@ -2162,6 +2208,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CambiarComensalesToken, "CambiarComensales");
+                _CambiarComensalesToken = null;
                 return false;
             }
         }
@@ -2207,6 +2254,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CambiarConsumoMinimoToken, "CambiarConsumoMinimo");
+                _CambiarConsumoMinimoToken = null;
                 return false;
             }
         }
@@ -2252,6 +2300,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _PasswordHTToken, "PasswordHT");
+                _PasswordHTToken = null;
                 return false;
             }
         }
@@ -2294,6 +2343,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CrearPlano_BDToken, "CrearPlano_BD");
+                _CrearPlano_BDToken = null;
                 return null;
             }
         }
@@ -2340,6 +2390,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _ActualizarPlano_BDToken, "ActualizarPlano_BD");
+                _ActualizarPlano_BDToken = null;
                 return null;
             }
         }
@@ -2381,6 +2432,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaPlanosToken, "CargaPlanos");
+                _CargaPlanosToken = null;
                 return null;
             }
         }
@@ -2439,6 +2491,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + ProcesarNotaAsyncToken, "ProcesarNotaAsync");
+                ProcesarNotaAsyncToken = null;
                 return new Obj_Result_IntStr(false, 0, "");
             }
         }
@@ -2483,6 +2536,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaServiciosToken, "CargaServicios");
+                _CargaServiciosToken = null;
                 return null;
             }
         }
@@ -2527,6 +2581,7 @@ namespace OCSWrapperClient
             catch 
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargaStockOutToken, "CargaStockOut");
+                _CargaStockOutToken = null;
                 return null;
             }
         }
@@ -2573,6 +2628,7 @@ namespace OCSWrapperClient
             catch
             {
                 new GestorErrores("reseteamos token por timeout: " + _CargarTotalToken, "CargarTotal");
+                _CargarTotalToken = null;
                 return null;
             }
         }
