@@ -106,6 +106,10 @@ namespace OCSWrapperClient
                 }
                 // Every check runs before any field is assigned, so a rejected call leaves the
                 // previous settings in place.
+                if (messagingClient != null)
+                {
+                    throw new MessagingClientAlreadyRunningException();
+                }
                 this.port = port;
                 this.host = host;
                 this.serviceIdHeader = serviceIdHeader;
