@@ -13,7 +13,7 @@ namespace MobileCash.Shared.Commands
         [JsonProperty("mesasSQL")]
         public string MesasSQL;
 
-        public ActualizarPlano_BDRequest(string mesasSQL) : base((byte)CommandTypes.ActualizarPlano_BDRequest)
+        public ActualizarPlano_BDRequest(string mesasSQL) : base(CommandTypes.ActualizarPlano_BDRequest)
         {
             MesasSQL = mesasSQL;
         }

@@ -24,7 +24,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft builds this object through this constructor and matches the parameter to the
         /// key by name. The code 84 is therefore set even on deserialized copies.
         /// </summary>
-        public ActualizarPlano_BDResponse(List<Obj_MesaEstado> estado) : base(84)
+        public ActualizarPlano_BDResponse(List<Obj_MesaEstado> estado) : base(CommandTypes.ActualizarPlano_BDResponse)
         {
             this.Estado = estado;
         }

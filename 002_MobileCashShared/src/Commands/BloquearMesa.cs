@@ -29,7 +29,7 @@ namespace MobileCash.Shared.Commands
         /// values through this constructor when deserializing.
         /// </summary>
         public BloquearMesaRequest(int codLocal, int mesa, int terminal) : base(
-            65)
+            CommandTypes.BloquearMesaRequest)
         {
             CodLocal = codLocal;
             Mesa = mesa;
@@ -83,7 +83,7 @@ namespace MobileCash.Shared.Commands
         public int Bloqueada;
 
         public BloquearMesaResponse(int bloqueada) : base(
-            66)
+            CommandTypes.BloquearMesaResponse)
         {
             Bloqueada = bloqueada;
         }

@@ -39,7 +39,7 @@ namespace MobileCash.Shared.Commands
         public CambiaMesaRequest(Obj_Nota_Ca nota_Ca,
                                  int mesaOrigen,
                                  int mesaDestino,
-                                 int centroVenta) : base(99)
+                                 int centroVenta) : base(CommandTypes.CambiaMesaRequest)
         {
             Nota_Ca = nota_Ca;
             MesaOrigen = mesaOrigen;
@@ -85,7 +85,7 @@ namespace MobileCash.Shared.Commands
         [JsonProperty("estado")]
         public Obj_Result_IntStr Estado;
 
-        public CambiaMesaResponse(Obj_Result_IntStr estado) : base(100)
+        public CambiaMesaResponse(Obj_Result_IntStr estado) : base(CommandTypes.CambiaMesaResponse)
         {
             Estado = estado;
         }

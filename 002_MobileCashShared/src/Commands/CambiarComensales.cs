@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
         /// The names codLocal, mesa and comensales match the JSON keys, so deserialization passes
         /// all three through this constructor.
         /// </summary>
-        public CambiarComensalesRequest(int codLocal, int mesa, int comensales) : base(77)
+        public CambiarComensalesRequest(int codLocal, int mesa, int comensales) : base(CommandTypes.CambiarComensalesRequest)
         {
             CodLocal = codLocal;
             Mesa = mesa;
@@ -76,7 +76,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The code is fixed here, so a deserialized reply always carries 78.
         /// </summary>
-        public CambiarComensalesResponse(bool correcto) : base(78)
+        public CambiarComensalesResponse(bool correcto) : base(CommandTypes.CambiarComensalesResponse)
         {
             Correcto = correcto;
         }

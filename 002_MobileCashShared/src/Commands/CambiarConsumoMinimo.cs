@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
         /// The parameter names match the JSON keys, so Newtonsoft constructs the request with all
         /// three values.
         /// </summary>
-        public CambiarConsumoMinimoRequest(int codLocal, int mesa, decimal consumoMinimo) : base(117)
+        public CambiarConsumoMinimoRequest(int codLocal, int mesa, decimal consumoMinimo) : base(CommandTypes.CambiarConsumoMinimoRequest)
         {
             CodLocal = codLocal;
             Mesa = mesa;
@@ -73,7 +73,7 @@ namespace MobileCash.Shared.Commands
         [JsonProperty("correcto")]
         public bool Correcto;
 
-        public CambiarConsumoMinimoResponse(bool correcto) : base(118)
+        public CambiarConsumoMinimoResponse(bool correcto) : base(CommandTypes.CambiarConsumoMinimoResponse)
         {
             Correcto = correcto;
         }

@@ -23,7 +23,7 @@ namespace MobileCash.Shared.Commands
         /// Parameter names match "codLocal" and "centroVenta", which lets the constructor be used
         /// on deserialization.
         /// </summary>
-        public CargaCamarerosRequest(int codLocal, int centroVenta) : base(3)
+        public CargaCamarerosRequest(int codLocal, int centroVenta) : base(CommandTypes.CargaCamarerosRequest)
         {
             CodLocal = codLocal;
             CentroVenta = centroVenta;
@@ -75,7 +75,7 @@ namespace MobileCash.Shared.Commands
         /// The code is fixed by the constructor, so it does not depend on the JSON.
         /// </summary>
         public CargaCamarerosResponse(List<Obj_Camarero_Svr> camareros) : base(
-                      4)
+                      CommandTypes.CargaCamarerosResponse)
         {
             Camareros = camareros;
         }

@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// Constructor por defecto de la clase.
         /// </summary>
         /// <param name="_CodMobile">Id de la terminal instalada.</param>
-        public CargaCfgTpvRequest(int _CodMobile) : base(7)
+        public CargaCfgTpvRequest(int _CodMobile) : base(CommandTypes.CargaCfgTpvRequest)
         {
             // The JSON key is "CodMobile", capitalised, unlike the camelCase keys of the other
             // commands. A client must send exactly this spelling.
@@ -83,7 +83,7 @@ namespace MobileCash.Shared.Commands
         /// Constructor por defecto de la clase.
         /// </summary>
         /// <param name="cfg_Tpv_Svr">Configuración de mobilecash estándard que se entrega al cliente.</param>
-        public CargaCfgTpvResponse(ConfigTpv_Svr cfg_Tpv_Svr) : base(8)
+        public CargaCfgTpvResponse(ConfigTpv_Svr cfg_Tpv_Svr) : base(CommandTypes.CargaCfgTpvResponse)
         {
             // The code is fixed at 8 whatever the JSON contains. A null configuration is
             // serialized as a JSON null under "cfg_Tpv_Svr".

@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// Constructor por defecto de la clase.
         /// </summary>
         /// <param name="codLocal"></param>
-        public CargaClientesEnCuentaRequest(int codLocal) : base(21)
+        public CargaClientesEnCuentaRequest(int codLocal) : base(CommandTypes.CargaClientesEnCuentaRequest)
         {
             // Only the premises id goes on the wire. The request uses code 21, and the reply uses
             // code 22.
@@ -82,7 +82,7 @@ namespace MobileCash.Shared.Commands
         /// Constructor por defecto de la clase.
         /// </summary>
         /// <param name="clientesEnCuenta">Lista de clientes en cuenta.</param>
-        public CargaClientesEnCuentaResponse(List<Obj_ClienteEnCuenta_Svr> clientesEnCuenta) : base(22)
+        public CargaClientesEnCuentaResponse(List<Obj_ClienteEnCuenta_Svr> clientesEnCuenta) : base(CommandTypes.CargaClientesEnCuentaResponse)
         {
             // The list is kept by reference, and a null list goes out as JSON null under
             // "clientesEnCuenta". An empty list is sent as [].

@@ -27,7 +27,7 @@ namespace MobileCash.Shared.Commands
         /// Parameter names match "codLocal" and "cfg_Tpv", so deserialization goes through this
         /// constructor.
         /// </summary>
-        public CargaCodBarrasRequest(int codLocal, IConfigTpv cfg_Tpv) : base(23)
+        public CargaCodBarrasRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaCodBarrasRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;
@@ -76,7 +76,7 @@ namespace MobileCash.Shared.Commands
         /// payload.
         /// </summary>
         public CargaCodBarrasResponse(List<Obj_CodBarras> codBarras) : base(
-                      24)
+                      CommandTypes.CargaCodBarrasResponse)
         {
             CodBarras = codBarras;
         }

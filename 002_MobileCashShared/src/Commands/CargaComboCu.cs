@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// Constructor por defecto de la clase.
         /// </summary>
         /// <param name="codLocal">Id del local.</param>
-        public CargaComboCuRequest(int codLocal) : base(25)
+        public CargaComboCuRequest(int codLocal) : base(CommandTypes.CargaComboCuRequest)
         {
             // Only the premises id is sent. The request uses code 25, and the reply uses code 26.
             CodLocal = codLocal;
@@ -81,7 +81,7 @@ namespace MobileCash.Shared.Commands
         /// The parameter name matches the key, so Newtonsoft rebuilds the list through this
         /// constructor. The code is always 26.
         /// </summary>
-        public CargaComboCuResponse(List<Obj_GrupCu_Svr> lis_ComboCu) : base(26)
+        public CargaComboCuResponse(List<Obj_GrupCu_Svr> lis_ComboCu) : base(CommandTypes.CargaComboCuResponse)
         {
             Lis_ComboCu = lis_ComboCu;
         }

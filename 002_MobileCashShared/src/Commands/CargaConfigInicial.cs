@@ -23,7 +23,7 @@ namespace MobileCash.Shared.Commands
         /// Lets callers pass any IConfigTpv. Newtonsoft ignores this constructor because the other
         /// one is marked JsonConstructor.
         /// </summary>
-        public CargaConfigInicialRequest(IConfigTpv cfg_Tpv, int sala) : base(103)
+        public CargaConfigInicialRequest(IConfigTpv cfg_Tpv, int sala) : base(CommandTypes.CargaConfigInicialRequest)
         {
             Cfg_Tpv = cfg_Tpv;
             Sala = sala;
@@ -36,7 +36,7 @@ namespace MobileCash.Shared.Commands
         /// </summary>
         [JsonConstructor]
         public CargaConfigInicialRequest(Config.ConfigTpv cfg_Tpv, int sala) : base(
-                      103)
+                      CommandTypes.CargaConfigInicialRequest)
         {
             Cfg_Tpv = cfg_Tpv;
             Sala = sala;
@@ -84,7 +84,7 @@ namespace MobileCash.Shared.Commands
         public Obj_ConfigInicial ConfigInicial;
 
         public CargaConfigInicialResponse(Obj_ConfigInicial configInicial) : base(
-                      104)
+                      CommandTypes.CargaConfigInicialResponse)
         {
             ConfigInicial = configInicial;
         }

@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
         /// The local code comes first and the employee second, the reverse of the field order.
         /// Positional callers must follow this parameter order.
         /// </summary>
-        public CargaEmpleadoRequest(int codigoLocal, int codEmpleado) : base(11)
+        public CargaEmpleadoRequest(int codigoLocal, int codEmpleado) : base(CommandTypes.CargaEmpleadoRequest)
         {
             CodEmpleado = codEmpleado;
             CodigoLocal = codigoLocal;
@@ -78,7 +78,7 @@ namespace MobileCash.Shared.Commands
         /// The parameter "empleado" matches "Empleado" because Newtonsoft compares constructor
         /// names without regard to case.
         /// </summary>
-        public CargaEmpleadoResponse(Obj_Empleado empleado) : base(12)
+        public CargaEmpleadoResponse(Obj_Empleado empleado) : base(CommandTypes.CargaEmpleadoResponse)
         {
             Empleado = empleado;
         }

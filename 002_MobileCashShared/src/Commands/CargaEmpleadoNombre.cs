@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// Parameter names match "codLocal" and "codEmpleado", so deserialization fills both
         /// through the constructor.
         /// </summary>
-        public CargaEmpleadoNombreRequest(int codLocal, int codEmpleado) : base(101)
+        public CargaEmpleadoNombreRequest(int codLocal, int codEmpleado) : base(CommandTypes.CargaEmpleadoNombreRequest)
         {
             CodLocal = codLocal;
             CodEmpleado = codEmpleado;
@@ -70,7 +70,7 @@ namespace MobileCash.Shared.Commands
         /// A null name is serialized as JSON null and is not rejected here.
         /// </summary>
         public CargaEmpleadoNombreResponse(string nombre) : base(
-                      102)
+                      CommandTypes.CargaEmpleadoNombreResponse)
         {
             Nombre = nombre;
         }

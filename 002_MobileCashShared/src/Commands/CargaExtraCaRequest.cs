@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Parameter names match the three JSON keys, so deserialization calls this constructor.
         /// </summary>
-        public CargaExtraCaRequest(int codigoLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(47)
+        public CargaExtraCaRequest(int codigoLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCaRequest)
         {
             CodigoLocal = codigoLocal;
             CentroVenta = centroVenta;

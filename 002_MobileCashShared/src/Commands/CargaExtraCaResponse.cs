@@ -30,7 +30,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft.Json has no parameterless constructor to use here, so it calls this one and
         /// matches the parameter name to the JSON key.
         /// </summary>
-        public CargaExtraCaResponse(List<Obj_ExtraCa_Svr> lis_ExtraCa) : base((byte)CommandTypes.CargaExtraCaResponse)
+        public CargaExtraCaResponse(List<Obj_ExtraCa_Svr> lis_ExtraCa) : base(CommandTypes.CargaExtraCaResponse)
         {
             Lis_ExtraCa = lis_ExtraCa;
         }

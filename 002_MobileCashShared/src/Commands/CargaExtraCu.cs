@@ -38,7 +38,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft.Json also uses this constructor on deserialization, matching codLocal and
         /// cfg_Tpv by name.
         /// </summary>
-        public CargaExtraCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base((byte)CommandTypes.CargaExtraCuRequest)
+        public CargaExtraCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCuRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;
@@ -106,7 +106,7 @@ namespace MobileCash.Shared.Commands
 
         #region Constructors
 
-        public CargaExtraCuResponse(List<Obj_ExtraCu_Svr> lis_ExtraCu) : base((byte)CommandTypes.CargaExtraCuResponse)
+        public CargaExtraCuResponse(List<Obj_ExtraCu_Svr> lis_ExtraCu) : base(CommandTypes.CargaExtraCuResponse)
         {
             Lis_ExtraCu = lis_ExtraCu;
         }

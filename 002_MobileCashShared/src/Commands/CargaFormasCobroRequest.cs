@@ -26,7 +26,7 @@ namespace MobileCash.Shared.Commands
         /// The command code passed to the base constructor is what lets the receiver pick this type
         /// to deserialize.
         /// </summary>
-        public CargaFormasCobroRequest(int codLocal) : base((byte)CommandTypes.CargaFormasCobroRequest)
+        public CargaFormasCobroRequest(int codLocal) : base(CommandTypes.CargaFormasCobroRequest)
         {
             CodLocal = codLocal;
         }

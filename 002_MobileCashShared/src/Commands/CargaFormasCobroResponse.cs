@@ -29,7 +29,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft.Json binds the "formasCobro" key to this parameter by name when rebuilding
         /// the reply.
         /// </summary>
-        public CargaFormasCobroResponse(List<Obj_FormaCobro_Svr> formasCobro) : base((byte)CommandTypes.CargaFormasCobroResponse)
+        public CargaFormasCobroResponse(List<Obj_FormaCobro_Svr> formasCobro) : base(CommandTypes.CargaFormasCobroResponse)
         {
             FormasCobro = formasCobro;
         }

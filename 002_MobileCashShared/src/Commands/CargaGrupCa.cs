@@ -39,7 +39,7 @@ namespace MobileCash.Shared.Commands
         /// Parameter names must keep matching the JSON keys, because Newtonsoft.Json uses this
         /// constructor to rebuild the request.
         /// </summary>
-        public CargaGrupCaRequest(int codLocal, int centroVenta, IConfigTpv cfg_Tpv) : base((byte)CommandTypes.CargaGrupCaRequest)
+        public CargaGrupCaRequest(int codLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCaRequest)
         {
             CodLocal = codLocal;
             CentroVenta = centroVenta;
@@ -104,7 +104,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Also serves as the deserialization constructor, binding lis_GrupCa by name.
         /// </summary>
-        public CargaGrupCaResponse(List<Obj_GrupCa_Svr> lis_GrupCa) : base((byte)CommandTypes.CargaGrupCaResponse)
+        public CargaGrupCaResponse(List<Obj_GrupCa_Svr> lis_GrupCa) : base(CommandTypes.CargaGrupCaResponse)
         {
             Lis_GrupCa = lis_GrupCa;
         }

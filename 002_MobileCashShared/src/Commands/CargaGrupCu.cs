@@ -34,7 +34,7 @@ namespace MobileCash.Shared.Commands
         /// Newtonsoft.Json calls this constructor when reading, pairing codLocal and cfg_Tpv with
         /// the keys.
         /// </summary>
-        public CargaGrupCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base((byte)CommandTypes.CargaGrupCuRequest)
+        public CargaGrupCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCuRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;
@@ -98,7 +98,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Binds "lis_GrupCu" by parameter name during deserialization.
         /// </summary>
-        public CargaGrupCuResponse(List<Obj_GrupCu_Svr> lis_GrupCu) : base((byte)CommandTypes.CargaGrupCuResponse)
+        public CargaGrupCuResponse(List<Obj_GrupCu_Svr> lis_GrupCu) : base(CommandTypes.CargaGrupCuResponse)
         {
             Lis_GrupCu = lis_GrupCu;
         }

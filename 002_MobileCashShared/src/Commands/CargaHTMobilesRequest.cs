@@ -29,7 +29,7 @@ namespace MobileCash.Shared.Commands
         /// Used by Newtonsoft.Json to rebuild the request, so parameter names must track the JSON
         /// keys.
         /// </summary>
-        public CargaHTMobilesRequest(int codLocal, int centroVenta) : base((byte)CommandTypes.CargaHTMobilesRequest)
+        public CargaHTMobilesRequest(int codLocal, int centroVenta) : base(CommandTypes.CargaHTMobilesRequest)
         {
             CodLocal = codLocal;
             CentroVenta = centroVenta;

@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The command code set here is the whole meaning of this message.
         /// </summary>
-        public CargaImpresorasRequest() : base((byte)CommandTypes.CargaImpresoraRequest)
+        public CargaImpresorasRequest() : base(CommandTypes.CargaImpresoraRequest)
         { }
 
         #endregion Constructors
@@ -88,7 +88,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Newtonsoft.Json matches the "Impresoras" key to this parameter when reading.
         /// </summary>
-        public CargaImpresorasResponse(List<Obj_Impresora> impresoras) : base((byte)CommandTypes.CargaImpresoraResponse)
+        public CargaImpresorasResponse(List<Obj_Impresora> impresoras) : base(CommandTypes.CargaImpresoraResponse)
         {
             Impresoras = impresoras;
         }

@@ -27,7 +27,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Also the deserialization constructor, bound by the parameter name codLocal.
         /// </summary>
-        public CargaMensaCocRequest(int codLocal) : base((byte)CommandTypes.CargaMensaCocRequest)
+        public CargaMensaCocRequest(int codLocal) : base(CommandTypes.CargaMensaCocRequest)
         {
             CodLocal = codLocal;
         }
@@ -90,7 +90,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Binds "lis_MensaCoc" by name on deserialization.
         /// </summary>
-        public CargaMensaCocResponse(List<Obj_MensaCoc_Svr> lis_MensaCoc) : base((byte)CommandTypes.CargaMensaCocResponse)
+        public CargaMensaCocResponse(List<Obj_MensaCoc_Svr> lis_MensaCoc) : base(CommandTypes.CargaMensaCocResponse)
         {
             Lis_MensaCoc = lis_MensaCoc;
         }

@@ -34,7 +34,7 @@ namespace MobileCash.Shared.Commands
         /// All three parameter names must match their JSON keys, because Newtonsoft.Json rebuilds
         /// the request through this constructor.
         /// </summary>
-        public CargaMesaRequest(int codLocal, int numMesa, int centroVenta) : base((byte)CommandTypes.CargaMesaRequest)
+        public CargaMesaRequest(int codLocal, int numMesa, int centroVenta) : base(CommandTypes.CargaMesaRequest)
         {
             CodLocal = codLocal;
             NumMesa = numMesa;
@@ -99,7 +99,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Used by Newtonsoft.Json to rebuild the reply from the "mesa" key.
         /// </summary>
-        public CargaMesaResponse(Obj_Mesa mesa) : base((byte)CommandTypes.CargaMesaResponse)
+        public CargaMesaResponse(Obj_Mesa mesa) : base(CommandTypes.CargaMesaResponse)
         {
             Mesa = mesa;
         }

@@ -31,7 +31,7 @@ namespace MobileCash.Shared.Commands
         /// Parameter names sala and redimensionar must match the keys for deserialization to fill
         /// them.
         /// </summary>
-        public CargaMesasPlanoRequest(int sala, double redimensionar) : base((byte)CommandTypes.CargaMesasPlanoRequest)
+        public CargaMesasPlanoRequest(int sala, double redimensionar) : base(CommandTypes.CargaMesasPlanoRequest)
         {
             Sala = sala;
             Redimensionar = redimensionar;
@@ -95,7 +95,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Binds "mesasPlano" by name when Newtonsoft.Json calls it.
         /// </summary>
-        public CargaMesasPlanoResponse(List<Obj_MesaPlano_Svr> mesasPlano) : base((byte)CommandTypes.CargaMesasPlanoResponse)
+        public CargaMesasPlanoResponse(List<Obj_MesaPlano_Svr> mesasPlano) : base(CommandTypes.CargaMesasPlanoResponse)
         {
             MesasPlano = mesasPlano;
         }

@@ -19,7 +19,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The base command code is the only content that matters here.
         /// </summary>
-        public CargaNombreClienteRequest() : base((byte)CommandTypes.CargaNombreClienteRequest)
+        public CargaNombreClienteRequest() : base(CommandTypes.CargaNombreClienteRequest)
         { }
 
         #endregion Constructors
@@ -83,7 +83,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Newtonsoft.Json passes the "NombreCliente" value here when reading.
         /// </summary>
-        public CargaNombreClienteResponse(string nombreCliente) : base((byte)CommandTypes.CargaNombreClienteResponse)
+        public CargaNombreClienteResponse(string nombreCliente) : base(CommandTypes.CargaNombreClienteResponse)
         {
             NombreCliente = nombreCliente;
         }

@@ -30,7 +30,7 @@ namespace MobileCash.Shared.Commands
         /// Both parameter names must keep matching their JSON keys, because this constructor is
         /// used on deserialization.
         /// </summary>
-        public CargaPermisosRequest(int codLocal, int operador) : base((byte)CommandTypes.CargaPermisosRequest)
+        public CargaPermisosRequest(int codLocal, int operador) : base(CommandTypes.CargaPermisosRequest)
         {
             CodLocal = codLocal;
             Operador = operador;
@@ -91,7 +91,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Binds "camarero" by name on deserialization.
         /// </summary>
-        public CargaPermisosResponse(Obj_Camarero_Svr camarero) : base((byte)CommandTypes.CargaPermisosResponse)
+        public CargaPermisosResponse(Obj_Camarero_Svr camarero) : base(CommandTypes.CargaPermisosResponse)
         {
             Camarero = camarero;
         }

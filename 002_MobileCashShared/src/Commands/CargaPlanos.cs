@@ -24,7 +24,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Newtonsoft.Json binds "centroVenta" to this parameter when reading.
         /// </summary>
-        public CargaPlanosRequest(int centroVenta) : base((byte)CommandTypes.CargaPlanosRequest)
+        public CargaPlanosRequest(int centroVenta) : base(CommandTypes.CargaPlanosRequest)
         {
             CentroVenta = centroVenta;
         }
@@ -88,7 +88,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Also the deserialization constructor, bound by the name lisPlanos.
         /// </summary>
-        public CargaPlanosResponse(List<Obj_Plano_Svr> lisPlanos) : base((byte)CommandTypes.CargaPlanosResponse)
+        public CargaPlanosResponse(List<Obj_Plano_Svr> lisPlanos) : base(CommandTypes.CargaPlanosResponse)
         {
             LisPlanos = lisPlanos;
         }

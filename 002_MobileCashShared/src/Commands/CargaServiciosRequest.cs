@@ -19,7 +19,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The branch code is not validated, so 0 or a negative value is sent as given.
         /// </summary>
-        public CargaServiciosRequest(int codLocal) : base(89)
+        public CargaServiciosRequest(int codLocal) : base(CommandTypes.CargaServiciosRequest)
         {
             CodLocal = codLocal;
         }

@@ -21,7 +21,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The list is kept by reference, so changes made before GetContent appear in the JSON.
         /// </summary>
-        public CargaServiciosResponse(List<Obj_Servicio_Svr> lisServicios) : base(90)
+        public CargaServiciosResponse(List<Obj_Servicio_Svr> lisServicios) : base(CommandTypes.CargaServiciosResponse)
         {
             this.LisServicios = lisServicios;
         }

@@ -19,7 +19,7 @@ namespace MobileCash.Shared.Commands
         /// The branch code passes through unchecked, and zero or negative values are sent
         /// unchanged.
         /// </summary>
-        public CargaStockOutRequest(int codLocal) : base(91)
+        public CargaStockOutRequest(int codLocal) : base(CommandTypes.CargaStockOutRequest)
         {
             CodLocal = codLocal;
         }

@@ -21,7 +21,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The list reference is stored as given, and a null list serializes as JSON null.
         /// </summary>
-        public CargaStockOutResponse(List<Obj_StockOut> lisStockOut) : base(92)
+        public CargaStockOutResponse(List<Obj_StockOut> lisStockOut) : base(CommandTypes.CargaStockOutResponse)
         {
             this.LisStockOut = lisStockOut;
         }

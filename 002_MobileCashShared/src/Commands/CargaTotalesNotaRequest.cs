@@ -21,7 +21,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Both integers are unchecked, so a zero table or branch number goes out as given.
         /// </summary>
-        public CargaTotalesNotaRequest(int codLocal, int mesa) : base(79)
+        public CargaTotalesNotaRequest(int codLocal, int mesa) : base(CommandTypes.CargaTotalesNotaRequest)
         {
             CodLocal = codLocal;
             Mesa = mesa;

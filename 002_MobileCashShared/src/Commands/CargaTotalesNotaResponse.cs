@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
         public Obj_NotaTotal TotalNota;
 
 
-        public CargaTotalesNotaResponse(Obj_NotaTotal totalNota) : base(80)
+        public CargaTotalesNotaResponse(Obj_NotaTotal totalNota) : base(CommandTypes.CargaTotalesNotaResponse)
         {
             this.TotalNota = totalNota;
         }

@@ -25,7 +25,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Parameter name codLocal must match the key for deserialization.
         /// </summary>
-        public CargarCentrosVentaRequest(int codLocal) : base((byte)CommandTypes.CargarCentrosVentaRequest)
+        public CargarCentrosVentaRequest(int codLocal) : base(CommandTypes.CargarCentrosVentaRequest)
         {
             CodLocal = codLocal;
         }
@@ -90,7 +90,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// Newtonsoft.Json passes the "centrosVenta" value here when reading.
         /// </summary>
-        public CargarCentrosVentaResponse(String centrosVenta) : base((byte)CommandTypes.CargarCentrosVentaResponse)
+        public CargarCentrosVentaResponse(String centrosVenta) : base(CommandTypes.CargarCentrosVentaResponse)
         {
             CentrosVenta = centrosVenta;
         }

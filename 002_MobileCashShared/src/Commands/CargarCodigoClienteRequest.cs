@@ -20,7 +20,7 @@ namespace MobileCash.Shared.Commands
         /// <summary>
         /// The command code given to the base is the whole message.
         /// </summary>
-        public CargarCodigoClienteRequest() : base((byte)CommandTypes.CargarCodigoClienteRequest)
+        public CargarCodigoClienteRequest() : base(CommandTypes.CargarCodigoClienteRequest)
         { }
 
         #endregion Constructors

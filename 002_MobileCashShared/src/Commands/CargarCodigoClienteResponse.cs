@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string CodCli;
 
 
-        public CargarCodigoClienteResponse(string codCli) : base(40)
+        public CargarCodigoClienteResponse(string codCli) : base(CommandTypes.CargarCodigoClienteResponse)
         {
             this.CodCli = codCli;
         }

@@ -12,7 +12,7 @@ namespace MobileCash.Shared.Commands
     public class CargarCodigosImpresionRequest : CommandBase
     {
 
-        public CargarCodigosImpresionRequest() : base(111)
+        public CargarCodigosImpresionRequest() : base(CommandTypes.CargarCodigosImpresionRequest)
         {
         }
 

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string CodigosImpresion;
 
 
-        public CargarCodigosImpresionResponse(string codigosImpresion) : base(112)
+        public CargarCodigosImpresionResponse(string codigosImpresion) : base(CommandTypes.CargarCodigosImpresionResponse)
         {
             this.CodigosImpresion = codigosImpresion;
         }

@@ -12,7 +12,7 @@ namespace MobileCash.Shared.Commands
     public class CargarCodigosLocalRequest : CommandBase
     {
 
-        public CargarCodigosLocalRequest() : base(113)
+        public CargarCodigosLocalRequest() : base(CommandTypes.CargarCodigosLocalRequest)
         {
         }
 

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string CodigosLocal;
 
 
-        public CargarCodigosLocalResponse(string codigosLocal) : base(114)
+        public CargarCodigosLocalResponse(string codigosLocal) : base(CommandTypes.CargarCodigosLocalResponse)
         {
             this.CodigosLocal = codigosLocal;
         }

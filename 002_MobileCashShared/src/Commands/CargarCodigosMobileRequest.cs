@@ -19,7 +19,7 @@ namespace MobileCash.Shared.Commands
         /// A null identifier is stored as given and serialized as JSON null, since nothing checks
         /// it here.
         /// </summary>
-        public CargarCodigosMobileRequest(string crossDeviceInfoID) : base(37)
+        public CargarCodigosMobileRequest(string crossDeviceInfoID) : base(CommandTypes.CargarCodigosMobileRequest)
         {
             this.CrossDeviceInfoID = crossDeviceInfoID;
         }

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string CodigosMobile;
 
 
-        public CargarCodigosMobileResponse(string codigosMobile) : base(38)
+        public CargarCodigosMobileResponse(string codigosMobile) : base(CommandTypes.CargarCodigosMobileResponse)
         {
             this.CodigosMobile = codigosMobile;
         }

@@ -26,7 +26,7 @@ namespace MobileCash.Shared.Commands
         /// The integers are passed through unchecked, so zero or negative values reach the server
         /// unchanged.
         /// </summary>
-        public CargarHistoNotaRequest(int codLocal, int mesa, bool ordenarPrioridad) : base(59)
+        public CargarHistoNotaRequest(int codLocal, int mesa, bool ordenarPrioridad) : base(CommandTypes.CargarHistoNotaRequest)
         {
             CodLocal = codLocal;
             Mesa = mesa;

@@ -22,7 +22,7 @@ namespace MobileCash.Shared.Commands
         /// The given collection is stored by reference, so changing it after construction changes
         /// what GetContent sends.
         /// </summary>
-        public CargarHistoNotaResponse(ObservableCollection<Obj_Nota_Svr> lis_Nota) : base(60)
+        public CargarHistoNotaResponse(ObservableCollection<Obj_Nota_Svr> lis_Nota) : base(CommandTypes.CargarHistoNotaResponse)
         {
             this.Lis_Nota = lis_Nota;
         }

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string CodMobile;
 
 
-        public CargarNombreMobileRequest(string codMobile) : base(41)
+        public CargarNombreMobileRequest(string codMobile) : base(CommandTypes.CargarNombreMobileRequest)
         {
             this.CodMobile = codMobile;
         }

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string NombreMobile;
 
 
-        public CargarNombreMobileResponse(string nombreMobile) : base(42)
+        public CargarNombreMobileResponse(string nombreMobile) : base(CommandTypes.CargarNombreMobileResponse)
         {
             this.NombreMobile = nombreMobile;
         }

@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
         /// None of the four values are range-checked. The server receives exactly what the caller
         /// gives.
         /// </summary>
-        public CargarNotaCaRequest(int codLocal, int sala, int mesa, int cuenta) : base(73)
+        public CargarNotaCaRequest(int codLocal, int sala, int mesa, int cuenta) : base(CommandTypes.CargarNotaCaRequest)
         {
             CodLocal = codLocal;
             Sala = sala;

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
         public Obj_Nota_Ca NotaCa;
 
 
-        public CargarNotaCaResponse(Obj_Nota_Ca notaCa) : base(74)
+        public CargarNotaCaResponse(Obj_Nota_Ca notaCa) : base(CommandTypes.CargarNotaCaResponse)
         {
             this.NotaCa = notaCa;
         }

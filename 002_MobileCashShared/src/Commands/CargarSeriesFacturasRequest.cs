@@ -12,7 +12,7 @@ namespace MobileCash.Shared.Commands
     public class CargarSeriesFacturasRequest : CommandBase
     {
 
-        public CargarSeriesFacturasRequest() : base(109)
+        public CargarSeriesFacturasRequest() : base(CommandTypes.CargarSeriesFacturasRequest)
         {
         }
 

@@ -16,7 +16,7 @@ namespace MobileCash.Shared.Commands
         public string SeriesFacturas;
 
 
-        public CargarSeriesFacturasResponse(string seriesFacturas) : base(110)
+        public CargarSeriesFacturasResponse(string seriesFacturas) : base(CommandTypes.CargarSeriesFacturasResponse)
         {
             this.SeriesFacturas = seriesFacturas;
         }

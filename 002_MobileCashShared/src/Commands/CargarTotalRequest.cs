@@ -21,7 +21,7 @@ namespace MobileCash.Shared.Commands
         /// The object is stored by reference and serialized when GetContent runs, not when it is
         /// constructed.
         /// </summary>
-        public CargarTotalRequest( Obj_Total obj_Total) : base(93)
+        public CargarTotalRequest( Obj_Total obj_Total) : base(CommandTypes.CargarTotalRequest)
         {
             this.Obj_Total = obj_Total;
         }

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
         public Obj_Total Total;
 
 
-        public CargarTotalResponse(Obj_Total total) : base(94)
+        public CargarTotalResponse(Obj_Total total) : base(CommandTypes.CargarTotalResponse)
         {
             this.Total = total;
         }

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public FacturarMesaAsyncResponse(bool correcto)
-			: base(((byte)52))
+			: base(CommandTypes.FacturarMesaAsyncResponse)
 		{
 			// The byte passed to the base constructor identifies this message type and must match
 			// the code the other side expects for this response. Changing it breaks routing

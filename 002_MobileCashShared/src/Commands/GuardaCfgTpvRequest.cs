@@ -25,7 +25,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public GuardaCfgTpvRequest(int codMobile, IConfigTpv cfg_Tpv)
-			: base(((byte)15))
+			: base(CommandTypes.GuardaCfgTpvRequest)
 		{
 			// This overload accepts any IConfigTpv for sending. Only the concrete type can be
 			// rebuilt on the receiving side.
@@ -40,7 +40,7 @@ namespace MobileCash.Shared.Commands
 		/// </summary>
 		[JsonConstructor]
 		public GuardaCfgTpvRequest(int codMobile, Config.ConfigTpv cfg_Tpv)
-			: base(((byte)15))
+			: base(CommandTypes.GuardaCfgTpvRequest)
 		{
 			Cfg_Tpv = cfg_Tpv;
 			CodMobile = codMobile;

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public GuardaCfgTpvResponse(bool result)
-			: base(((byte)16))
+			: base(CommandTypes.GuardaCfgTpvResponse)
 		{
 			// The message code is 16, paired with request code 15. Keep both in step with the
 			// peer.

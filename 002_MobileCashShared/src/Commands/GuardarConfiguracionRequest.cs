@@ -26,7 +26,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public GuardarConfiguracionRequest(IConfigTpv configTpv, Obj_ConfigHT configHT)
-			: base(((byte)43))
+			: base(CommandTypes.GuardarConfiguracionRequest)
 		{
 			// This constructor is for building outgoing messages. A serialized IConfigTpv must be
 			// a Config.ConfigTpv for the receiver to read it back.
@@ -40,7 +40,7 @@ namespace MobileCash.Shared.Commands
 		/// </summary>
 		[JsonConstructor]
 		public GuardarConfiguracionRequest(Config.ConfigTpv configTpv, Obj_ConfigHT configHT)
-			: base(((byte)43))
+			: base(CommandTypes.GuardarConfiguracionRequest)
 		{
 			ConfigTpv = configTpv;
 			ConfigHT = configHT;

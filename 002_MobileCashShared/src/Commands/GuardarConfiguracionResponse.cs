@@ -18,7 +18,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public GuardarConfiguracionResponse(Obj_Result_IntStr correcto)
-			: base(((byte)44))
+			: base(CommandTypes.GuardarConfiguracionResponse)
 		{
 			// Correcto carries an Obj_Result_IntStr rather than a bool, so the reply can hold more
 			// than success or failure. It may be null if the JSON omits it.

@@ -50,7 +50,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public ImprimirProformaRequest(int tot_Bases, double[] tipo_Iva, double[] tipo_Rec, bool ivaIncluido, Obj_Nota_Ca nota_Ca, DateTime fecha, DateTime hora, int operador)
-			: base(((byte)97))
+			: base(CommandTypes.ImprimirProformaRequest)
 		{
 			// Newtonsoft maps JSON properties to these constructor parameters by name, ignoring
 			// case. Renaming a parameter leaves its field at the default value after

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public ImprimirProformaResponse(bool correcto)
-			: base(((byte)98))
+			: base(CommandTypes.ImprimirProformaResponse)
 		{
 			// Message code 98 is the reply to request code 97.
 			Correcto = correcto;

@@ -52,7 +52,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public MensajeCocinaRequest(int codLocal, int mesa, Obj_MensaCoc_Svr mensaCoc, string mensajePersonalizado, int numTerminal, int serieFacturas, int numOperador, int configImpre, DateTime fecha)
-			: base(((byte)95))
+			: base(CommandTypes.MensajeCocinaRequest)
 		{
 			// Deserialization binds JSON properties to these constructor parameters by name. Every
 			// parameter must keep a name matching its JSON property.

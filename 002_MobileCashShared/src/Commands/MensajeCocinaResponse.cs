@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public MensajeCocinaResponse(bool correcto)
-			: base(((byte)96))
+			: base(CommandTypes.MensajeCocinaResponse)
 		{
 			// Message code 96 answers request code 95.
 			Correcto = correcto;

@@ -23,7 +23,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public MesaBloqueadaRequest(int codLocal, int mesa)
-			: base(((byte)69))
+			: base(CommandTypes.MesaBloqueadaRequest)
 		{
 			// Newtonsoft binds "codLocal" and "mesa" to these parameters by name.
 			CodLocal = codLocal;

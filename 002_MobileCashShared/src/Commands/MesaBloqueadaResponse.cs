@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 		
 		//Constructor
 		public MesaBloqueadaResponse(int bloqueada)
-			: base(((byte)70))
+			: base(CommandTypes.MesaBloqueadaResponse)
 		{
 			// Bloqueada is an int, not a bool, so the reply can carry more than two states. Its
 			// values are set by the code that builds the reply.

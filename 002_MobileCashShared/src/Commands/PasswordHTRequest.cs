@@ -24,7 +24,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public PasswordHTRequest(int codLocal, int password)
-			: base(((byte)5))
+			: base(CommandTypes.PasswordHTRequest)
 		{
 			// Newtonsoft binds "codLocal" and "password" to these parameter names.
 			CodLocal = codLocal;

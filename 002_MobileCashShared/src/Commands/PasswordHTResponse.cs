@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public PasswordHTResponse(bool result)
-			: base(((byte)6))
+			: base(CommandTypes.PasswordHTResponse)
 		{
 			// Message code 6 answers request code 5.
 			Result = result;

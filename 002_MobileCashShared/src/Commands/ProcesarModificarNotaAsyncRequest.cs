@@ -32,7 +32,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public ProcesarModificarNotaAsyncRequest(Obj_ProcesarNota procesarNota, ObservableCollection<Obj_Nota_Svr> lisElimina, DateTime fecha)
-			: base(((byte)71))
+			: base(CommandTypes.ProcesarModificarNotaAsyncRequest)
 		{
 			// Newtonsoft binds "procesarNota", "lisElimina" and "fecha" to these parameters by
 			// name.

@@ -18,7 +18,7 @@ namespace MobileCash.Shared.Commands
 		
 		//Constructor
 		public ProcesarModificarNotaAsyncResponse(Obj_Result_IntStr correcto)
-			: base(((byte)72))
+			: base(CommandTypes.ProcesarModificarNotaAsyncResponse)
 		{
 			// Correcto is an Obj_Result_IntStr rather than a bool. It may be null if the JSON
 			// lacks it.

@@ -25,7 +25,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public ProcesarNotaAsyncRequest(Obj_ProcesarNota procesarNota, bool desbloquearMesa)
-			: base(((byte)87))
+			: base(CommandTypes.ProcesarNotaAsyncRequest)
 		{
 			// Newtonsoft binds "procesarNota" and "desbloquearMesa" to these parameter names.
 			ProcesarNota = procesarNota;

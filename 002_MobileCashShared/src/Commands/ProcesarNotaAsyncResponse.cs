@@ -18,7 +18,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public ProcesarNotaAsyncResponse(Obj_Result_IntStr correcto)
-			: base(((byte)88))
+			: base(CommandTypes.ProcesarNotaAsyncResponse)
 		{
 			// Message code 88 answers request code 87.
 			Correcto = correcto;

@@ -28,7 +28,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public TestearConexionesRequest(string datosSource, string impreSource, string configSource)
-			: base(((byte)45))
+			: base(CommandTypes.TestearConexionesRequest)
 		{
 			// Newtonsoft binds the three strings to these parameters by name. Null values are
 			// allowed and not checked.

@@ -17,7 +17,7 @@ namespace MobileCash.Shared.Commands
 
 		//Constructor
 		public TestearConexionesResponse(string estado)
-			: base(((byte)46))
+			: base(CommandTypes.TestearConexionesResponse)
 		{
 			// Estado is free text chosen by the receiver. It may be null.
 			Estado = estado;
