@@ -22,7 +22,7 @@ namespace OCSWrapperClient
         /// it was sent with.
         /// </summary>
         static string _CamarerosToken;
-        static string _CamareroToken;
+        static string _CargaPermisosToken;
         static string _CargaCfgTpvToken;
         static string _GuardaCfgTpvToken;
         static string _CopiarConfiguracionToken;
@@ -159,15 +159,15 @@ namespace OCSWrapperClient
         {
             var tcs = new TaskCompletionSource<CargaPermisosResponse>();
             var request = new CargaPermisosRequest(codLocal, operador);
-            OcsConnector.Instance.Send(_CamareroToken, request, (token, command, json) =>
+            OcsConnector.Instance.Send(_CargaPermisosToken, request, (token, command, json) =>
                 {
-                    if (token != _CamareroToken)
+                    if (token != _CargaPermisosToken)
                     {
-                        new GestorErrores("token esta en uso: " + _CamareroToken, "CargaPermisos");
+                        new GestorErrores("token esta en uso: " + _CargaPermisosToken, "CargaPermisos");
                     }
 
                     var response = CargaPermisosResponse.Deserialize(json);
-                    _CamareroToken = null;
+                    _CargaPermisosToken = null;
                     tcs.TrySetResult(response);
                 });
             return tcs.Task;
@@ -176,19 +176,19 @@ namespace OCSWrapperClient
         /// <summary>
         /// Loads a single waiter with permissions by local code and operator, and returns null on
         /// timeout or failure. It shares the pattern of CargaCamareros, but with its own token,
-        /// _CamareroToken.
+        /// _CargaPermisosToken.
         /// </summary>
         public async Task<Obj_Camarero_Svr> CargaPermisos(int _CodLocal, int _Operador)
         {
             try
             {
-                if (_CamareroToken != null)
+                if (_CargaPermisosToken != null)
                 {
-                    new GestorErrores("token esta en uso: " + _CamareroToken, "CargaPermisos");
+                    new GestorErrores("token esta en uso: " + _CargaPermisosToken, "CargaPermisos");
                 }
                 else
                 {
-                    _CamareroToken = GetNewGuid();
+                    _CargaPermisosToken = GetNewGuid();
                 }
                 
                 var response = await (ocsCargaPermisos( _CodLocal, _Operador)).TimeoutAfterAsync(_msTimeOut);
@@ -196,8 +196,8 @@ namespace OCSWrapperClient
             }
             catch
             {
-                new GestorErrores("reseteamos token por timeout: " + _CamareroToken, "CargaPermisos");
-                _CamareroToken = null;
+                new GestorErrores("reseteamos token por timeout: " + _CargaPermisosToken, "CargaPermisos");
+                _CargaPermisosToken = null;
                 return null;
             }
         }
@@ -1413,11 +1413,9 @@ namespace OCSWrapperClient
 
             OcsConnector.Instance.Send(_CargaFormasCobroToken, request, (token, command, json) =>
                 {
-                    // This check compares against _CargaFormasCobroToken, but the logged text
-                    // names the waiter token and the CargaCamareros context.
                     if (token != _CargaFormasCobroToken)
                     {
-                        new GestorErrores("token diferente: " + _CamarerosToken + " != " + token, "CargaCamareros");
+                        new GestorErrores("token diferente: " + _CargaFormasCobroToken + " != " + token, "CargaFormasCobro");
                     }
 
                     var response = CargaFormasCobroResponse.Deserialize(json);
@@ -1989,10 +1987,10 @@ namespace OCSWrapperClient
             }
         }
 
-        Task<CambiaMesaResponse> ocsCambiaMesa(Obj_Nota_Ca notas_Ca, int mesaOrigen, int mesaDestino, int centroVenta)
+        Task<CambiaMesaResponse> ocsCambiaMesa(Obj_Nota_Ca nota_Ca, int mesaOrigen, int mesaDestino, int centroVenta)
         {
             var tcs = new TaskCompletionSource<CambiaMesaResponse>();
-            var request = new CambiaMesaRequest(notas_Ca, mesaOrigen, mesaDestino, centroVenta);
+            var request = new CambiaMesaRequest(nota_Ca, mesaOrigen, mesaDestino, centroVenta);
 
             OcsConnector.Instance.Send(_CambiaMesaToken, request, (token, command, json) =>
                 {
@@ -2651,7 +2649,7 @@ namespace OCSWrapperClient
         {
             // The connector is a singleton, and every request in this class goes through
             // OcsConnector.Instance, so Init must run before any request method.
-            OcsConnector.Instance.Start("Cash Mobile with OCS v1", CrossDeviceInfo.Current.Id, host, port, 30 , timeout);
+            OcsConnector.Instance.Start(MobileCash.Shared.Const_General.SERVICE_ID_HEADER, CrossDeviceInfo.Current.Id, host, port, 30 , timeout);
             // Handlers are added on each Init call and never removed. Calling Init twice
             // subscribes twice, and every connector event is then raised twice.
             OcsConnector.Instance.OnConnectionStateChanged += Instance_OnConnectionStateChanged;

@@ -264,8 +264,7 @@ namespace OCSWrapperClient
             {
                 throw new Exception("commSession is not ready yet");
             }
-            var timeout = defaultTimeout;
-            var message = oCSMessageQueueHandler.Enqueue(stringToken, command, handleIncomingMessageDelegate, timeout);
+            var message = oCSMessageQueueHandler.Enqueue(stringToken, command, handleIncomingMessageDelegate, defaultTimeout);
             // Each message's timeout is passed on to subscribers as OnCommandTimeout.
             message.OnTimeout += Message_OnTimeout;
             commSession.Send(message.MessageData);
@@ -313,7 +312,7 @@ namespace OCSWrapperClient
                 }
                 else if (CommunicationConnectionState == CommSession.ConnectionState.Ethernet)
                 {
-                    connectionState = ConnectionState.ETHERNET;
+                    connectionState = ConnectionState.Ethernet;
                 }
                 else if (CommunicationConnectionState == CommSession.ConnectionState.Osr)
                 {
@@ -321,7 +320,7 @@ namespace OCSWrapperClient
                 }
                 else if (CommunicationConnectionState == CommSession.ConnectionState.WiFi)
                 {
-                    connectionState = ConnectionState.WIFI;
+                    connectionState = ConnectionState.WiFi;
                 }
                 else if (CommunicationConnectionState == CommSession.ConnectionState.Unknown)
                 {

@@ -98,12 +98,12 @@ namespace MobileCash.Shared.ErrorHandling
                 ComprobarDimesiones();
                 // Existence must be checked before AppendText creates the file; true means an
                 // existing file, so the header is written only for a new one.
-                bool NuevoFichero = File.Exists(this.strRutaLog);
+                bool ExisteFichero = File.Exists(this.strRutaLog);
                 // AppendText creates the file if absent and writes UTF-8.
                 this.twLog = File.AppendText(this.strRutaLog);
 
                 //si lo estamos creado lo cabecera del html
-                if (NuevoFichero == false)
+                if (ExisteFichero == false)
                 {
                     this.inicioFichero();
                 }
