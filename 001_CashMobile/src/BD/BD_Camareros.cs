@@ -60,28 +60,28 @@ namespace CashMobile.BD
 
                 while (await cnBD.siguiente())
                 {                    
-                    Obj_Camarero _iCamaerero = new Obj_Camarero();
+                    Obj_Camarero _iCamarero = new Obj_Camarero();
 
                     if (await cnBD.esNulo(0) == false)
                     {
-                        _iCamaerero.Codigo = int.Parse(cnBD.leer(0).ToString());
+                        _iCamarero.Codigo = int.Parse(cnBD.leer(0).ToString());
                     }
                     if (await cnBD.esNulo(1) == false)
                     {
-                        _iCamaerero.Nombre = cnBD.leer(1).ToString();
+                        _iCamarero.Nombre = cnBD.leer(1).ToString();
                     }
                     if (await cnBD.esNulo(2) == false)
                     {
-                        _iCamaerero.ClaveAcceso = int.Parse(cnBD.leer(2).ToString());
+                        _iCamarero.ClaveAcceso = int.Parse(cnBD.leer(2).ToString());
                     }
                     if (await cnBD.esNulo(3) == false)
                     {
-                        _iCamaerero.FicharTrabajar = bool.Parse(cnBD.leer(3).ToString());
+                        _iCamarero.FicharTrabajar = bool.Parse(cnBD.leer(3).ToString());
                     }
                     
                     // A row with null columns is still added, with those fields left at their
                     // defaults.
-                    Lis_Camareros.Add(_iCamaerero);
+                    Lis_Camareros.Add(_iCamarero);
                 }
 
                 cnBD.cerrarLectura();

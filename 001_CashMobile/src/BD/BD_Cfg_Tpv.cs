@@ -31,8 +31,7 @@ namespace CashMobile.BD
             try
             {
                 utils _utils = new utils();
-                string _Config = "";
-                _Config = JsonConvert.SerializeObject(_cfg_Tpv);
+                string _Config = JsonConvert.SerializeObject(_cfg_Tpv);
 
                 ConexionBD cnBD = new ConexionBD(_utils.ConexionConfig);
                 cnBD.SQL = "UPDATE CfCashMobile " +

@@ -38,8 +38,7 @@ namespace CashMobile.BD
                 cnBD.cerrarLectura();
                 cnBD.cerrarConexion();
 
-                TimeSpan _Dif = new TimeSpan();
-                _Dif = _FechaSys.Subtract(_FechaSQL);
+                TimeSpan _Dif = _FechaSys.Subtract(_FechaSQL);
                 int _Min = _Dif.Minutes;
                 if (_Min < 0) { _Min = _Min * -1; }
 

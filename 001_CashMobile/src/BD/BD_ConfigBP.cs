@@ -180,12 +180,12 @@ namespace CashMobile.BD
             {
                 // All three connections must open before anything is written, so a half-reachable
                 // server never leaves a claimed code behind.
-                string s = await TestearConexiones(_ConfigHT.DatosSource, _ConfigHT.ImpreSource, _ConfigHT.ConfigSource);
-                if (s != "")
+                string _ErrorConexion = await TestearConexiones(_ConfigHT.DatosSource, _ConfigHT.ImpreSource, _ConfigHT.ConfigSource);
+                if (_ErrorConexion != "")
                 {
                     _Result.Correcto = false;
                     _Result.Codigo = 0;
-                    _Result.Mensaje = s;
+                    _Result.Mensaje = _ErrorConexion;
                     return _Result;
                 }
 

@@ -56,11 +56,11 @@ namespace CashMobile.BD
 
                 // The flag is true when no lines remain, meaning the edit empties the order
                 // completely.
-                bool test = _ProcesarNota.LisNota.Count <= 0;
+                bool _NotaVacia = _ProcesarNota.LisNota.Count <= 0;
                 // The existing order is deleted first and then rewritten by GuardarNota at the
                 // end. An exception between the two steps leaves the table without its saved
                 // lines.
-                await _Nota.EliminarNota(_ProcesarNota.Nota_Ca, test);
+                await _Nota.EliminarNota(_ProcesarNota.Nota_Ca, _NotaVacia);
                 // The constant 2 is passed to RegistraAnula as the kind of void being recorded for
                 // the removed lines.
                 await _Nota.RegistraAnula(_LisElimina, _ProcesarNota.Nota_Ca, _ProcesarNota.MesaIvaIncluido, 2);

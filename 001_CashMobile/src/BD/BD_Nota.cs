@@ -872,7 +872,7 @@ namespace CashMobile.BD
 
 
 
-                bool TrasnOK = true;
+                bool TransOK = true;
                 // The increment and the read happen in one transaction, so two terminals taking a
                 // number at the same time do not get the same value.
                 if (cnBD.iniciarTransaccion())
@@ -888,7 +888,7 @@ namespace CashMobile.BD
                         cnBD.SQL = " UPDATE Buffer_Ultim SET NumeroPedido = NumeroPedido + 1";
                     }
 
-                    TrasnOK = TrasnOK && await cnBD.ejecutar();
+                    TransOK = TransOK && await cnBD.ejecutar();
 
                     if (vCampo == "Gestor")
                     {
@@ -900,7 +900,7 @@ namespace CashMobile.BD
                         cnBD.SQL = " SELECT NumeroPedido FROM Buffer_Ultim ";
                     }
                    
-                    TrasnOK = TrasnOK && await cnBD.ejecutar();
+                    TransOK = TransOK && await cnBD.ejecutar();
 
                     if (await cnBD.siguiente())    //Puede dar error al actualizar desde TPV
                     {
@@ -921,7 +921,7 @@ namespace CashMobile.BD
 
                         cnBD.borraParams();
                         cnBD.anadeParametro("@Param0", Respuesta);
-                        TrasnOK = TrasnOK && await cnBD.ejecutar();
+                        TransOK = TransOK && await cnBD.ejecutar();
                     }
 
                     // Order numbers wrap after 999. A counter that reaches 1000 is reset to 1 and
@@ -933,12 +933,12 @@ namespace CashMobile.BD
 
                         cnBD.borraParams();
                         cnBD.anadeParametro("@Param0", Respuesta);
-                        TrasnOK = TrasnOK && await cnBD.ejecutar();
+                        TransOK = TransOK && await cnBD.ejecutar();
                     }
                 }
 
 
-                if (TrasnOK)
+                if (TransOK)
                 {
                     cnBD.commit();
 
@@ -1060,7 +1060,7 @@ namespace CashMobile.BD
         private async Task<bool> ImpreGes(int vCodigoImpre, int vTerminal, int vFisica, string vProceso, double vFactura, int vSerie, int vSala, int vMesa, int vCuenta, string vTituloPed, int vOperador, int vAbrirCajon, string vVarios)
         {
 
-            bool s = false;
+            bool _Result = false;
             try
             {
                 if (vCodigoImpre < 1){
@@ -1126,7 +1126,7 @@ namespace CashMobile.BD
 
 
                 await cnBDg.abrirConexion();
-                s = await cnBDg.ejecutar();
+                _Result = await cnBDg.ejecutar();
 
                 cnBDg.cerrarConexion();
 
@@ -1134,10 +1134,10 @@ namespace CashMobile.BD
             catch (Exception ex)
             {
                 GestorErrores Error = new GestorErrores(FormError + "Error al insertar registro en Buffer_Ges ", ex, "");
-                s = false;
+                _Result = false;
             }
 
-            return s;
+            return _Result;
         }
 
 
@@ -2105,8 +2105,8 @@ namespace CashMobile.BD
                 Total = new double[_Cfg_Tpv.Tot_Bases];
                 Base = new double[_Cfg_Tpv.Tot_Bases];
                 Iva = new double[_Cfg_Tpv.Tot_Bases];
-                double vImpo = 0;
-                double vImpoBruto = 0;
+                double vImpoTotal = 0;
+                double vImpoBase = 0;
                 int vSala = _Obj_Total.Sala;
                 int vMesa = _Obj_Total.Mesa;
                 int vCuenta = _Obj_Total.Cuenta;
@@ -2353,12 +2353,12 @@ namespace CashMobile.BD
                     // recomputed from Total further down.
                     if (!await cnBD1.esNulo(16) && !await cnBD1.esNulo(10) && !await cnBD1.esNulo(8))
                     {
-                        vImpo = double.Parse(cnBD1.leer(10).ToString()) ;
-                        Total[int.Parse(cnBD1.leer(16).ToString())] = Total[int.Parse(cnBD1.leer(16).ToString())] + double.Parse(vImpo.ToString());
+                        vImpoTotal = double.Parse(cnBD1.leer(10).ToString()) ;
+                        Total[int.Parse(cnBD1.leer(16).ToString())] = Total[int.Parse(cnBD1.leer(16).ToString())] + double.Parse(vImpoTotal.ToString());
 
-                        vImpoBruto = double.Parse(cnBD1.leer(8).ToString()) ;
+                        vImpoBase = double.Parse(cnBD1.leer(8).ToString()) ;
 
-                        Base[int.Parse(cnBD1.leer(16).ToString())] = Base[int.Parse(cnBD1.leer(16).ToString())] + double.Parse(vImpoBruto.ToString());
+                        Base[int.Parse(cnBD1.leer(16).ToString())] = Base[int.Parse(cnBD1.leer(16).ToString())] + double.Parse(vImpoBase.ToString());
                     }
 
                     cnBD.SQL = " INSERT INTO Ticket_Cu (" +
@@ -2542,11 +2542,11 @@ namespace CashMobile.BD
                 }
                 #endregion
 
-                for (vError = 0; vError <= vMaxLineas; vError++)
+                for (int vLinea = 0; vLinea <= vMaxLineas; vLinea++)
                 {
                     // Payment lines with method code 0 are skipped, but their position numbers are
                     // still used: Posi is (index + 1) * 10.
-                    if (_LisTotalFCobro[vError].CfCobro.Codigo != 0)
+                    if (_LisTotalFCobro[vLinea].CfCobro.Codigo != 0)
                     {
                         cnBD.SQL =   " INSERT INTO Ticket_Co (" +
                                      "    CodigoLocal," +        //0
@@ -2586,13 +2586,13 @@ namespace CashMobile.BD
                         cnBD.anadeParametro("@Param0", CodigoLocal);
                         cnBD.anadeParametro("@Param1", MaxFactu);
                         cnBD.anadeParametro("@Param2", _SerieFacturas);
-                        cnBD.anadeParametro("@Param3", ((vError + 1) * 10));
+                        cnBD.anadeParametro("@Param3", ((vLinea + 1) * 10));
                         cnBD.anadeParametro("@Param4", Fecha);
-                        cnBD.anadeParametro("@Param5", _LisTotalFCobro[vError].CfCobro.Codigo);
-                        cnBD.anadeParametro("@Param6", _LisTotalFCobro[vError].Importe);
-                        cnBD.anadeParametro("@Param7", _LisTotalFCobro[vError].Entregado);
+                        cnBD.anadeParametro("@Param5", _LisTotalFCobro[vLinea].CfCobro.Codigo);
+                        cnBD.anadeParametro("@Param6", _LisTotalFCobro[vLinea].Importe);
+                        cnBD.anadeParametro("@Param7", _LisTotalFCobro[vLinea].Entregado);
 
-                        if (vError == vMaxLineas)
+                        if (vLinea == vMaxLineas)
                         {
                             cnBD.anadeParametro("@Param8", vCambio);
                             cnBD.anadeParametro("@Param9", vPropina);
@@ -3879,7 +3879,7 @@ namespace CashMobile.BD
                 {
                     Resultado = false;
                 }
-                if (await ExiteMesaPlano(vMesa) == false)
+                if (await ExisteMesaPlano(vMesa) == false)
                 {
                     Resultado = false;
                 }
@@ -3896,7 +3896,7 @@ namespace CashMobile.BD
 
 
 
-        private async Task<bool> ExiteMesaPlano(int vMesa)
+        private async Task<bool> ExisteMesaPlano(int vMesa)
         {
             bool Resultado = false;
 
@@ -3995,12 +3995,10 @@ namespace CashMobile.BD
                     return _Result;
                 }
 
-                Obj_Nota _Nota_Ca = new Obj_Nota();
-                _Nota_Ca = _Lis_Nota[0];
+                Obj_Nota _PrimeraLinea = _Lis_Nota[0];
 
 
-                int UltimoPedido = 0;
-                UltimoPedido = _NumPedidoFac;
+                int UltimoPedido = _NumPedidoFac;
 
 
                 #region Impresoras
@@ -4046,7 +4044,7 @@ namespace CashMobile.BD
                             if (ImpreLogica == vImpreNota)
                             {  // Buscar Impresora fisica
 
-                                string[] ImpresoraFisica = await ImpreFisica("Ped", ConfigImpre, 0, _Nota_Ca.Mesa, 0, ImpreLogica);
+                                string[] ImpresoraFisica = await ImpreFisica("Ped", ConfigImpre, 0, _PrimeraLinea.Mesa, 0, ImpreLogica);
 
 
                                 int iFisica = 0;
@@ -4148,7 +4146,7 @@ namespace CashMobile.BD
                                         }
 
 
-                                        if (await ImpreGes(UltimoCodigoImpre, NumTerminal, iFisica, "Ped", 0, 1, 1, _Nota_Ca.Mesa, 0, iTitulo, NumOperador, 0, "") == false)
+                                        if (await ImpreGes(UltimoCodigoImpre, NumTerminal, iFisica, "Ped", 0, 1, 1, _PrimeraLinea.Mesa, 0, iTitulo, NumOperador, 0, "") == false)
                                         {
                                             _Result = false;
                                         }
@@ -4169,8 +4167,6 @@ namespace CashMobile.BD
                 #endregion
 
 
-                // The parameter is passed by value, so the caller does not see this assignment.
-                _NumPedidoFac = UltimoPedido;
 
             }
             catch (Exception ex)
@@ -4541,13 +4537,13 @@ namespace CashMobile.BD
                 string vDetalleAnula = "";
 
 
-                bool UltimaEliminada = false;
+                bool UltimaInvitada = false;
 
                 for (int vFila = 0; vFila <= _Lis_Nota.Count - 1; vFila++)
                 {
                     // A modifier line ("E") is included only when it directly follows a
                     // complimentary line, so it is logged together with its item.
-                    if (_Lis_Nota[vFila].Tipo == "G" || _Lis_Nota[vFila].Tipo == "Ç" || (_Lis_Nota[vFila].Tipo == "E" & UltimaEliminada))
+                    if (_Lis_Nota[vFila].Tipo == "G" || _Lis_Nota[vFila].Tipo == "Ç" || (_Lis_Nota[vFila].Tipo == "E" & UltimaInvitada))
                     {
                         if (vObs != "")
                         {
@@ -4558,11 +4554,11 @@ namespace CashMobile.BD
                                                        _Lis_Nota[vFila].Descripcion, _Lis_Nota[vFila].ImporteBruto.ToString(),
                                                        _Lis_Nota[vFila].PrecioIniBruto.ToString(), _Lis_Nota[vFila].Tipo);
 
-                        UltimaEliminada = true;
+                        UltimaInvitada = true;
                     }
                     else
                     {
-                        UltimaEliminada = false;
+                        UltimaInvitada = false;
                     }
 
                     if (_Lis_Nota[vFila].Cantidad < 0)
@@ -4774,12 +4770,12 @@ namespace CashMobile.BD
                 string vDetalleAnula = "";
 
 
-                bool UltimaEliminada = false;
+                bool UltimaInvitada = false;
 
                 for (int vFila = 0; vFila <= _Lis_Nota.Count - 1; vFila++)
                 {
                     if ((_Lis_Nota[vFila].Tipo == "G" || _Lis_Nota[vFila].Tipo == "Ç") && _Lis_Nota[vFila].Tipo != _Lis_Nota[vFila].TipoIni  
-                        || (_Lis_Nota[vFila].Tipo == "E" & UltimaEliminada))
+                        || (_Lis_Nota[vFila].Tipo == "E" & UltimaInvitada))
                     {
                         if (vObs != "")
                         {
@@ -4790,11 +4786,11 @@ namespace CashMobile.BD
                                                        _Lis_Nota[vFila].Descripcion, _Lis_Nota[vFila].ImporteBruto.ToString(),
                                                        _Lis_Nota[vFila].PrecioIniBruto.ToString(), _Lis_Nota[vFila].Tipo);
 
-                        UltimaEliminada = true;
+                        UltimaInvitada = true;
                     }
                     else
                     {
-                        UltimaEliminada = false;
+                        UltimaInvitada = false;
                     }
 
                 }

@@ -31,7 +31,7 @@ namespace CashMobile.BD
         {
             // Set to false only when an exception is caught; a table with no bill row still
             // returns true with Totales left at its defaults.
-            bool _Resutlt = true;
+            bool _Result = true;
 
             utils _utils = new utils();
 
@@ -123,10 +123,10 @@ namespace CashMobile.BD
                 // Errors are reported with the class prefix and turned into a false result; they
                 // do not propagate to the caller.
                 new GestorErrores(FormError + "Error al cargar Totales Nota", ex, "");
-                _Resutlt = false;
+                _Result = false;
             }
 
-            return _Resutlt;
+            return _Result;
         }
 
     }
