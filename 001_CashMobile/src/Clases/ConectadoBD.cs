@@ -66,8 +66,7 @@ namespace CashMobile.Clases
                 if (_MinimoSenyal > 0)
                 {
                     // Como se que no va peta, sin mirar si puede estar a null:
-                    int _senyalWIFI = DependencyService.Get<IWifiSignal>().GetStrength();
-                    _SenyalWIFI = _senyalWIFI;
+                    _SenyalWIFI = DependencyService.Get<IWifiSignal>().GetStrength();
                 }
 
                 utils _utils = new utils();
@@ -133,9 +132,9 @@ namespace CashMobile.Clases
                 if (IPAddress.TryParse(_IP, out destination))
                 {
                     // Milliseconds. Send blocks the calling thread for up to this long.
-                    int _CasillaTimeOut = 5 * 1000; // Timeout de 5segundos
+                    int _TimeOutPing = 5 * 1000; // Timeout de 5segundos
 
-                    PingReply reply = _Ping.Send(destination, _CasillaTimeOut);
+                    PingReply reply = _Ping.Send(destination, _TimeOutPing);
                     _Res = reply.Status == IPStatus.Success;
                 } 
                 else { _Res = true; }

@@ -33,9 +33,9 @@ namespace CashMobile.Clases
         {
         
              cnConexion = new SqlConnection();
-            SqlCommand sqlCommcd = new SqlCommand();
-            sqlCommcd.Connection= cnConexion;
-            cmdConexion = sqlCommcd;
+            SqlCommand sqlCommand = new SqlCommand();
+            sqlCommand.Connection= cnConexion;
+            cmdConexion = sqlCommand;
             adpConexion = new SqlDataAdapter();
             adpConexion.SelectCommand = new SqlCommand();
             adpConexion.SelectCommand.Connection = cnConexion;
@@ -72,9 +72,9 @@ namespace CashMobile.Clases
         public ConexionBD(string strCadenaConexion, string strSentenciaSQL)
         {
              cnConexion = new SqlConnection(strCadenaConexion);
-            SqlCommand sqlCommcd = new SqlCommand(strSentenciaSQL);
-            sqlCommcd.Connection = cnConexion;
-            cmdConexion = sqlCommcd;
+            SqlCommand sqlCommand = new SqlCommand(strSentenciaSQL);
+            sqlCommand.Connection = cnConexion;
+            cmdConexion = sqlCommand;
             adpConexion = new SqlDataAdapter();
             adpConexion.SelectCommand = new SqlCommand();
             adpConexion.SelectCommand.Connection = cnConexion;
@@ -230,7 +230,7 @@ namespace CashMobile.Clases
         }
 
 
-        public object this[int iNombreParam, char cConsulta]
+        public object this[int iPosicionParam, char cConsulta]
 
         {
             get
@@ -238,25 +238,25 @@ namespace CashMobile.Clases
                 switch (cConsulta)
                 {
                     case 'S':
-                        return this.adpConexion.SelectCommand.Parameters[iNombreParam].Value;
+                        return this.adpConexion.SelectCommand.Parameters[iPosicionParam].Value;
 
                     case 'I':
-                        return this.adpConexion.InsertCommand.Parameters[iNombreParam].Value;
+                        return this.adpConexion.InsertCommand.Parameters[iPosicionParam].Value;
 
                     case 'U':
-                        return this.adpConexion.UpdateCommand.Parameters[iNombreParam].Value;
+                        return this.adpConexion.UpdateCommand.Parameters[iPosicionParam].Value;
 
                     default:
-                        return this.adpConexion.DeleteCommand.Parameters[iNombreParam].Value;
+                        return this.adpConexion.DeleteCommand.Parameters[iPosicionParam].Value;
                 }
             }
         }
 
-        public object this[int iNombreParam]
+        public object this[int iPosicionParam]
         {
             get
             {
-                return this.cmdConexion.Parameters[iNombreParam].Value;
+                return this.cmdConexion.Parameters[iPosicionParam].Value;
             }
         }
 
@@ -443,9 +443,7 @@ namespace CashMobile.Clases
                 // calls keep that text until it is set again.
                 if (adpConexion.SelectCommand.CommandText == "")
                 {
-                    string strQuery;
-                    strQuery = this.cmdConexion.CommandText;
-                    adpConexion.SelectCommand.CommandText = strQuery;
+                    adpConexion.SelectCommand.CommandText = this.cmdConexion.CommandText;
                     foreach (SqlParameter prmParam in this.cmdConexion.Parameters)
                     {
                         // Parameters already present on the adapter SELECT are kept as they are,
@@ -493,9 +491,7 @@ namespace CashMobile.Clases
                 // parameters are copied only while the adapter SELECT text is empty.
                 if (adpConexion.SelectCommand.CommandText == "")
                 {
-                    string strQuery;
-                    strQuery = this.cmdConexion.CommandText;
-                    adpConexion.SelectCommand.CommandText = strQuery;
+                    adpConexion.SelectCommand.CommandText = this.cmdConexion.CommandText;
                     foreach (SqlParameter prmParam in this.cmdConexion.Parameters)
                     {
                         if (!adpConexion.SelectCommand.Parameters.Contains(prmParam.ParameterName))
@@ -697,7 +693,7 @@ namespace CashMobile.Clases
             return bResultado;
         }
 
-        private string fn_paramV2(string cadena, SqlCommand Conexion)
+        private string fn_paramV2(string cadena, SqlCommand cmdComando)
         {
             string Tipo;
             Type tpType;
@@ -708,11 +704,11 @@ namespace CashMobile.Clases
 
                 // Parameters are replaced from last to first so that a name such as @p1 is not
                 // replaced inside @p10 before @p10 itself is handled.
-                for (int i = Conexion.Parameters.Count - 1; i >= 0; i--)
+                for (int i = cmdComando.Parameters.Count - 1; i >= 0; i--)
                 {
                     // A parameter with a null Value throws here and the original command text is
                     // returned.
-                    tpType = Conexion.Parameters[i].Value.GetType();
+                    tpType = cmdComando.Parameters[i].Value.GetType();
                     Tipo = tpType.Name.ToUpper();
                     switch (Tipo)
                     {
@@ -720,34 +716,34 @@ namespace CashMobile.Clases
                             // Numeric values have a comma swapped for a dot so that a decimal
                             // comma from the device culture becomes a valid SQL literal, for
                             // example 12,5 becomes 12.5.
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), (Conexion.Parameters[i].Value.ToString()).Replace(",", "."));
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), (cmdComando.Parameters[i].Value.ToString()).Replace(",", "."));
                             break;
                         case "INT64":
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), (Conexion.Parameters[i].Value.ToString()).Replace(",", "."));
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), (cmdComando.Parameters[i].Value.ToString()).Replace(",", "."));
                             break;
                         case "DOUBLE":
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), (Conexion.Parameters[i].Value.ToString()).Replace(",", "."));
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), (cmdComando.Parameters[i].Value.ToString()).Replace(",", "."));
                             break;
                         case "DECIMAL":
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), (Conexion.Parameters[i].Value.ToString()).Replace(",", "."));
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), (cmdComando.Parameters[i].Value.ToString()).Replace(",", "."));
                             break;
                         case "DATETIME":
                             // Text and dates are wrapped in single quotes with each embedded quote
                             // doubled, for example O'Neil becomes 'O''Neil'.
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), "'" + (Conexion.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), "'" + (cmdComando.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
                             break;
                         case "STRING":
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), "'" + (Conexion.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), "'" + (cmdComando.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
                             break;
                         case "BOOLEAN":
                             // Booleans are written as 1 or 0.
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), (bool.Parse(Conexion.Parameters[i].Value.ToString()) ? "1" : "0"));
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), (bool.Parse(cmdComando.Parameters[i].Value.ToString()) ? "1" : "0"));
                             break;
                         default:
                             // Any other type is quoted like a string and the substitution is
                             // logged.
-                            cadena = cadena.Replace(Conexion.Parameters[i].ToString(), "'" + (Conexion.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
-                            GestorErrores ge1 = new GestorErrores("(1315)", " Asignacion de parametros por defecto (Posiblemente campo valor NULL) Tipo: " + tpType.Name + " - Parametro:" + Conexion.Parameters[i] + " - Valor: " + Conexion.Parameters[i].Value.ToString() + " - Cadena: " + cadena);
+                            cadena = cadena.Replace(cmdComando.Parameters[i].ToString(), "'" + (cmdComando.Parameters[i].Value.ToString()).Replace("'", "''") + "'");
+                            GestorErrores ge1 = new GestorErrores("(1315)", " Asignacion de parametros por defecto (Posiblemente campo valor NULL) Tipo: " + tpType.Name + " - Parametro:" + cmdComando.Parameters[i] + " - Valor: " + cmdComando.Parameters[i].Value.ToString() + " - Cadena: " + cadena);
                             break;
                     }
 
@@ -765,7 +761,7 @@ namespace CashMobile.Clases
 
         }
 
-        private string fn_param(string cadena, SqlCommand Conexion)
+        private string fn_param(string cadena, SqlCommand cmdComando)
         {
             try
             {
@@ -792,9 +788,9 @@ namespace CashMobile.Clases
                             i++;
                             parcentinela++;
                         }
-                        if (Conexion.Parameters.Contains(parametro))
+                        if (cmdComando.Parameters.Contains(parametro))
                         {
-                            parametro = Conexion.Parameters[parametro].Value.ToString();
+                            parametro = cmdComando.Parameters[parametro].Value.ToString();
                         }
 
                         resultado += parametro;

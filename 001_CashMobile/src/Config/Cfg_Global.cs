@@ -133,10 +133,10 @@ namespace CashMobile.Config
             // cut-off of 600, at 02:30 the value is 230, which is below 600, so Fecha is
             // yesterday. At 06:00 the value is 600, which is not below the cut-off, so Fecha is
             // today.
-            int HoraGenerica = Const_General.HoraCambioDia;
-            if (HoraGenerica != 0)
+            int HoraCambioDia = Const_General.HoraCambioDia;
+            if (HoraCambioDia != 0)
             {
-                if ((DateTime.Now.Hour * 100) + DateTime.Now.Minute < HoraGenerica)
+                if ((DateTime.Now.Hour * 100) + DateTime.Now.Minute < HoraCambioDia)
                     Fecha = DateTime.Now.AddDays(-1).Date;
                 else
                     Fecha = DateTime.Now.Date;

@@ -236,12 +236,11 @@ namespace CashMobile.Config
             bool _Result = false;
             try
             {
-                Cfg_Tpv _cfg_Tpv = new Cfg_Tpv();
                 BD_Cfg_Tpv _BD_Cfg_Tpv = new BD_Cfg_Tpv();
                 _Result = await _BD_Cfg_Tpv.CopiarConfiguracion(_Terminal, _CodMobile);
                 // The copied settings are read from BD_Cfg_Tpv.Configuracion after the copy call,
                 // not taken from its return value.
-                _cfg_Tpv = _BD_Cfg_Tpv.Configuracion;
+                Cfg_Tpv _cfg_Tpv = _BD_Cfg_Tpv.Configuracion;
 
                 // Only a successful copy is saved to the mobile terminal's record.
                 if (_Result)

@@ -19,7 +19,7 @@ namespace CashMobile.Helpers
         /// </summary>
         private const string codigoCliente = "CC_CodCliente";
 
-        private const string elleLore = "CC_CodMobile";
+        private const string codigoMobile = "CC_CodMobile";
 
         private const string nombreMobile = "CC_NomMobile";
 
@@ -67,7 +67,7 @@ namespace CashMobile.Helpers
                 // Keys never saved read back as 0 or empty string, so a fresh device yields a
                 // blank configuration rather than an error.
                 settings.CodigoCliente = AppSettings.GetValueOrDefault(codigoCliente, intDefault);
-                settings.CodigoMobile = AppSettings.GetValueOrDefault(elleLore, intDefault);
+                settings.CodigoMobile = AppSettings.GetValueOrDefault(codigoMobile, intDefault);
                 settings.IPConexion = AppSettings.GetValueOrDefault(iPConexion, stringDefault);
                 settings.NombreMobile = AppSettings.GetValueOrDefault(nombreMobile, stringDefault);
                 settings.PuertoConexion = AppSettings.GetValueOrDefault(puertoConexion, intDefault);
@@ -89,7 +89,7 @@ namespace CashMobile.Helpers
             // Keys must match those in LoadSettings exactly, or saved values will not be found on
             // the next load.
             AppSettings.AddOrUpdateValue(codigoCliente, settings.CodigoCliente);
-            AppSettings.AddOrUpdateValue(elleLore, settings.CodigoMobile);
+            AppSettings.AddOrUpdateValue(codigoMobile, settings.CodigoMobile);
             AppSettings.AddOrUpdateValue(iPConexion, settings.IPConexion);
             AppSettings.AddOrUpdateValue(nombreMobile, settings.NombreMobile);
             AppSettings.AddOrUpdateValue(puertoConexion, settings.PuertoConexion);

@@ -16,7 +16,7 @@ namespace CashMobile.Objetos
         public string ControlArticulosMenu { get; set; }
         private string FormError = "(Obj_CompruebaMenu) ";
         #region ***************************************************************FUNCIONES GENERALES********************************************************
-        // Para eliminar sin poner un Threat.Sleep(5)
+        // Para eliminar sin poner un Thread.Sleep(5)
         public void CargarListaNota(ObservableCollection<Obj_Nota> _Lis_Nota_Tmp)
         {
             try

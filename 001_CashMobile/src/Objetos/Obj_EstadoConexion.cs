@@ -27,7 +27,7 @@ namespace CashMobile.Objetos
         /// </summary>
         public bool Ping;
         /// <summary>
-        /// Minimo de segundos para mostrar el mensaje de error.
+        /// Minimo de senyal WIFI para intentar las conexiones.
         /// </summary>
         public int MinimaSenyal;
         /// <summary>

@@ -38,8 +38,7 @@ namespace CashMobile.Objetos
                 {
                     if (GrupExtraCargaColor)
                     {
-                        int DatoTmp = ColorFondo;
-                        return Color.FromHex(DatoTmp.ToString("X"));
+                        return Color.FromHex(ColorFondo.ToString("X"));
                     }
                     else
                     { return Color.FromHex("#99989D"); }
@@ -57,8 +56,7 @@ namespace CashMobile.Objetos
             {
                 try
                 {
-                    int DatoTmp = ColorTexto;
-                    return Color.FromHex(DatoTmp.ToString("X"));
+                    return Color.FromHex(ColorTexto.ToString("X"));
                 }
                 catch { return Color.White; }
             }

@@ -42,8 +42,7 @@ namespace CashMobile.Objetos
                 {
                     if (GrupExtraCargaColor)
                     {
-                        int DatoTmp = ColorFondo;
-                        return Color.FromHex(DatoTmp.ToString("X"));
+                        return Color.FromHex(ColorFondo.ToString("X"));
                     }
                     else { return Color.FromHex("#EA7F36"); }
                 }
@@ -59,8 +58,7 @@ namespace CashMobile.Objetos
             {
                 try
                 {
-                    int DatoTmp = ColorTexto;
-                    return Color.FromHex(DatoTmp.ToString("X"));
+                    return Color.FromHex(ColorTexto.ToString("X"));
                 }
                 catch { return Color.White; }
             }

@@ -37,8 +37,7 @@ namespace CashMobile.Objetos
                 {
                     if (GrupExtraCargaColor)
                     {
-                        int DatoTmp = ColorFondo;
-                        return Color.FromHex(DatoTmp.ToString("X"));
+                        return Color.FromHex(ColorFondo.ToString("X"));
                     }
                     else
                     { return Color.FromHex("#EA7F36"); }
@@ -56,8 +55,7 @@ namespace CashMobile.Objetos
             {
                 try
                 {
-                    int DatoTmp = ColorTexto;
-                    return Color.FromHex(DatoTmp.ToString("X"));
+                    return Color.FromHex(ColorTexto.ToString("X"));
                 }
                 catch { return Color.White; }
             }

@@ -53,8 +53,7 @@ namespace CashMobile.Objetos
                 {
                     if (GrupExtraCargaColor)
                     {
-                        int DatoTmp = ColorFondo;
-                        return Color.FromHex(DatoTmp.ToString("X"));
+                        return Color.FromHex(ColorFondo.ToString("X"));
                     }
                     else
                     { return Color.FromHex("#99989D"); }
@@ -71,8 +70,7 @@ namespace CashMobile.Objetos
             {
                 try
                 {
-                    int DatoTmp = ColorTexto;
-                    return Color.FromHex(DatoTmp.ToString("X"));
+                    return Color.FromHex(ColorTexto.ToString("X"));
                 }
                 catch { return Color.White; }
             }
