@@ -116,7 +116,7 @@ namespace CashMobile
             _Calculadora.Children.Add(lbTitulo2);
 
             Label lbTitulo3 = new Label() { Style = NumeroStyle };
-            lbTitulo3.Text = _Cf_Calculadora.Totilo3;
+            lbTitulo3.Text = _Cf_Calculadora.Titulo3;
             _Calculadora.Children.Add(lbTitulo3);
 
             lbNumero.Style = NumeroLbStyle;
@@ -391,7 +391,7 @@ namespace CashMobile
             {
 
 
-                if (FuncionPadre != 7)
+                if (FuncionPadre != (int)Objetos.Obj_FuncionPadre.Fun.Plano_CambioCamarero)
                 {
                     await Navigation.PopModalAsync(true);
                 }
@@ -401,7 +401,7 @@ namespace CashMobile
 
                 switch (FuncionPadre)
                 {
-                    case 0: /*Cantidad*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.TPV_Cantidad: /*Cantidad*/
                         double Cantidad = 0;
                         double.TryParse(lbNumero.Text, out Cantidad);
 
@@ -412,7 +412,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 1: /*Precio*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.TPV_Precio: /*Precio*/
                         double Precio = 0;
                         double.TryParse(lbNumero.Text, out Precio);
 
@@ -423,12 +423,12 @@ namespace CashMobile
                         }
                         break;
 
-                    case 2: /*Corrección*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.TPV_Descripcion: /*Corrección*/
 
 
                         break;
 
-                    case 3: /*Formas de cobro*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.Total_ForCobro: /*Formas de cobro*/
                         double FormaCobro = 0;
                         double.TryParse(lbNumero.Text, out FormaCobro);
 
@@ -436,7 +436,7 @@ namespace CashMobile
                         TotalPadre.AsignarFormaCobro(FormaCobro);
                         break;
 
-                    case 4: /*Comensales*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.Total_Comensales: /*Comensales*/
                         int Comensales = 1;
                         int.TryParse(lbNumero.Text, out Comensales);
 
@@ -447,7 +447,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 5: /*Cambiar a mesa*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.TPV_CambiarAMesa: /*Cambiar a mesa*/
                         int _Mesa = 0;
                         int.TryParse(lbNumero.Text, out _Mesa);
 
@@ -457,7 +457,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 6:/*Abrir config*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.Plano_ConfigBP:/*Abrir config*/
                         string FechaHora = DateTime.Now.ToString("dd/MM/yy");
                         int Clave_PIN = -1;
                         int.TryParse(FechaHora[7].ToString() + // Años
@@ -478,7 +478,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 7:/*PW Camarero*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.Plano_CambioCamarero:/*PW Camarero*/
                         int _PWCamarero = 0;
                         int.TryParse(lbNumero.Text, out _PWCamarero);
 
@@ -489,7 +489,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 8: /*Modificar Nota Precio*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.ModificarNota_Precio: /*Modificar Nota Precio*/
                         double NuevoPrecio = 0;
                         double.TryParse(lbNumero.Text, out NuevoPrecio);
 
@@ -500,7 +500,7 @@ namespace CashMobile
                         }
                         break;
 
-                    case 9: /*Modificar Nota Eliminar*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.ModificarNota_Eliminar: /*Modificar Nota Eliminar*/
                         double Eliminar = 0;
                         double.TryParse(lbNumero.Text, out Eliminar);
 
@@ -508,7 +508,7 @@ namespace CashMobile
                         ModificarNotaPadre.AsignarEliminar(Eliminar);
                         break;
 
-                    case 10:/*Recuperar Ticket*/
+                    case (int)Objetos.Obj_FuncionPadre.Fun.ModificarNota_Recuperar:/*Recuperar Ticket*/
                         double IDRecuperar = 0;
                         double.TryParse(lbNumero.Text, out IDRecuperar);
 

@@ -171,8 +171,7 @@ namespace CashMobile
 
                 if (lvCamareros.SelectedItem != null)
                 {
-                    Obj_Camarero _Camarero = new Obj_Camarero();
-                    _Camarero = (Obj_Camarero)lvCamareros.SelectedItem;
+                    Obj_Camarero _Camarero = (Obj_Camarero)lvCamareros.SelectedItem;
 
                     // A Codigo of 0 is not treated as a real waiter.
                     if (_Camarero.Codigo != 0)
@@ -233,8 +232,7 @@ namespace CashMobile
                 Cfg_Tpv _Cfg_Tpv = new Cfg_Tpv();
                 _Cfg_Tpv = await _Cfg_Tpv.CargarConfiguracionBD(Settings.CodigoMobile);
 
-                Obj_Camarero _Camarero = new Obj_Camarero();
-                _Camarero = (Obj_Camarero)lvCamareros.SelectedItem;
+                Obj_Camarero _Camarero = (Obj_Camarero)lvCamareros.SelectedItem;
                 //SI EL CAMARERO TIENE CLAVE ENTONCES COMPROBAMOS CONTRA ELLA
                 if (_Camarero.ClaveAcceso != 0)
                 {
@@ -255,7 +253,7 @@ namespace CashMobile
                     {
                         _Cfg_Tpv.NumOperador = _Camarero.Codigo;
                         
-                        //721550 - RECUPERA DATOS DE LA BD LOCAL
+                        //RECUPERA DATOS DE LA BD LOCAL
                         BD_Nota _Nota = new BD_Nota();
                         await _Nota.CargaCopiaPase();
                         _Nota.CodigoLocal = _Cfg_Tpv.CodigoLocal;
@@ -317,14 +315,14 @@ namespace CashMobile
                 // int (maximum 2147483647) without overflow.
                 _Calc.MinNumero = 1;
                 _Calc.MaxNumero = 999999999;
-                _Calc.Decimales = Convert.ToInt16(0);
+                _Calc.Decimales = 0;
                 _Calc.Negativo = false;
                 _Calc.PorDefecto = 0;
 
                 CalculadoraPage _CalculadoraPage = new CalculadoraPage(_Calc)
                 {
                     CamarerosPadre = this,
-                    FuncionPadre = 7
+                    FuncionPadre = (int)Obj_FuncionPadre.Fun.Plano_CambioCamarero
                 };
                 await Navigation.PushModalAsync(_CalculadoraPage, true);
             }

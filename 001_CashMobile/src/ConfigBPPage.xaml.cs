@@ -394,9 +394,8 @@ namespace CashMobile
                 _DatosHT.ImpreSource = Settings.ImpreSource;
                 _DatosHT.ConfigSource = Settings.ConfigSource;
 
-                Obj_Result_IntStr _Resultado = new Obj_Result_IntStr();
                 BD_ConfigBP _BD = new BD_ConfigBP();
-                _Resultado = await _BD.GuardarConfiguracion(_DatosHT);
+                Obj_Result_IntStr _Resultado = await _BD.GuardarConfiguracion(_DatosHT);
                 _Result = _Resultado.Correcto;
                 // On failure the error is shown and the method returns false at once, so the
                 // confirmation below never appears as well.

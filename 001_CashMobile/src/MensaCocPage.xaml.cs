@@ -61,9 +61,9 @@ namespace CashMobile
       btnSalir.FontSize                   = 16;
       btnSalir.Margin                     = 10;
 
-      var OnTap_BtnSalir = new TapGestureRecognizer();
-      OnTap_BtnSalir.Tapped += this.OnTap_BtnSalir;
-      btnSalir.GestureRecognizers.Add(OnTap_BtnSalir);
+      var _TapSalir = new TapGestureRecognizer();
+      _TapSalir.Tapped += this.OnTap_BtnSalir;
+      btnSalir.GestureRecognizers.Add(_TapSalir);
 
       frAceptar.BackgroundColor           = CashMobile.Config.Cfg_Global.ColorNaranja;
       frAceptar.IsVisible                 = true;
@@ -74,9 +74,9 @@ namespace CashMobile
       btnAceptar.FontSize                 = 16;
       btnAceptar.Margin                   = 10;
 
-      var OnTap_BtnAceptar = new TapGestureRecognizer();
-      OnTap_BtnAceptar.Tapped += this.OnTap_BtnAceptar;
-      btnAceptar.GestureRecognizers.Add(OnTap_BtnAceptar);
+      var _TapAceptar = new TapGestureRecognizer();
+      _TapAceptar.Tapped += this.OnTap_BtnAceptar;
+      btnAceptar.GestureRecognizers.Add(_TapAceptar);
 
       //---------------------------------------------------------------------------------------
 

@@ -234,7 +234,7 @@ namespace CashMobile
                 // Como en el TPV, las lineas de menu (M) e invitacion (G) no cambian de precio.
                 if (_Linea != null && _Linea.Tipo != "M" && _Linea.Tipo != "G")
                 {
-                    await PedirCalculadora(_Linea, 8, "Entrar PRECIO", _Cfg_Tpv.DecimalesPrecio, _Linea.PrecioBruto);
+                    await PedirCalculadora(_Linea, (int)Obj_FuncionPadre.Fun.ModificarNota_Precio, "Entrar PRECIO", _Cfg_Tpv.DecimalesPrecio, _Linea.PrecioBruto);
                 }
             }
             catch (Exception ex)
@@ -259,7 +259,7 @@ namespace CashMobile
                     if (_Linea.Cantidad <= 0)
                         await Mensaje("Atencion", "La linea no tiene cantidad para eliminar", "Aceptar");
                     else
-                        await PedirCalculadora(_Linea, 9, "Cantidad a ELIMINAR", _Cfg_Tpv.DecimalesCantidad, _Linea.Cantidad);
+                        await PedirCalculadora(_Linea, (int)Obj_FuncionPadre.Fun.ModificarNota_Eliminar, "Cantidad a ELIMINAR", _Cfg_Tpv.DecimalesCantidad, _Linea.Cantidad);
                 }
             }
             catch (Exception ex)
@@ -284,7 +284,7 @@ namespace CashMobile
                     if (!Eliminadas.ContainsKey(_Linea))
                         await Mensaje("Atencion", "No se ha eliminado nada de esta linea", "Aceptar");
                     else
-                        await PedirCalculadora(_Linea, 10, "Cantidad a RECUPERAR", _Cfg_Tpv.DecimalesCantidad, Eliminadas[_Linea].Cantidad * -1);
+                        await PedirCalculadora(_Linea, (int)Obj_FuncionPadre.Fun.ModificarNota_Recuperar, "Cantidad a RECUPERAR", _Cfg_Tpv.DecimalesCantidad, Eliminadas[_Linea].Cantidad * -1);
                 }
             }
             catch (Exception ex)
@@ -383,7 +383,7 @@ namespace CashMobile
                 {
                     Titulo1 = $"Mesa {Nota_Ca.Mesa}",
                     Titulo2 = _Titulo,
-                    Totilo3 = _Linea.Descripcion,
+                    Titulo3 = _Linea.Descripcion,
                     MinNumero = 0,
                     MaxNumero = 9999,
                     Decimales = _Decimales,

@@ -313,7 +313,6 @@ namespace CashMobile
 
                 var _BD_Camarero = new BD.BD_Camarero();
                 await _BD_Camarero.CargaPermisos(_Cfg_Tpv.CodigoLocal, _Cfg_Tpv.NumOperador);
-                Camarero = new Objetos.Obj_Camarero();
                 Camarero = _BD_Camarero.Camarero;
                 lbCamarero.Text = Camarero.Nombre;
 
@@ -570,10 +569,9 @@ namespace CashMobile
             await utils.PulsacionMesa((Label)sender);
             try
             {
-                Objetos.Obj_MesaPlano _MesaPlano = new Objetos.Obj_MesaPlano();
                 // The sender is the tapped Obj_MesaPlano, which is also the Label handed to
                 // PulsacionMesa above.
-                _MesaPlano = (Objetos.Obj_MesaPlano)sender;
+                Objetos.Obj_MesaPlano _MesaPlano = (Objetos.Obj_MesaPlano)sender;
                 // Bloquear Mesa
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -759,7 +757,7 @@ namespace CashMobile
                 };
                 CalculadoraPage _CalculadoraPage = new CalculadoraPage(objCalc);
                 _CalculadoraPage.PlanoPadre = this;
-                _CalculadoraPage.FuncionPadre = 6;
+                _CalculadoraPage.FuncionPadre = (int)Obj_FuncionPadre.Fun.Plano_ConfigBP;
 
                 await Navigation.PushModalAsync(_CalculadoraPage, true);
                 // Block is released as soon as the modal page has been pushed, not when it closes.
@@ -954,8 +952,7 @@ namespace CashMobile
                 }
                 BD.BD_Mesa _BD_Mesa = new BD.BD_Mesa();
                 await _BD_Mesa.Cargar(_Cfg_Tpv.CodigoLocal, _MesaPlano.NumeroMesa);
-                Objetos.Obj_Mesa _Mesa = new Objetos.Obj_Mesa();
-                _Mesa = _BD_Mesa.Mesa;
+                Objetos.Obj_Mesa _Mesa = _BD_Mesa.Mesa;
                 // The plan can name a table that the table configuration lacks; such a table is
                 // refused before any lock is taken.
                 if (!_Mesa.Cargada)
@@ -1014,8 +1011,7 @@ namespace CashMobile
                 Cargando(true);
                 BD.BD_Mesa _BD_Mesa = new BD.BD_Mesa();
                 await _BD_Mesa.Cargar(_Cfg_Tpv.CodigoLocal, _NumeroMesa);
-                Objetos.Obj_Mesa _Mesa = new Objetos.Obj_Mesa();
-                _Mesa = _BD_Mesa.Mesa;
+                Objetos.Obj_Mesa _Mesa = _BD_Mesa.Mesa;
                 if (!_Mesa.Cargada)
                 {
                     await Mensaje("Atencion", "La mesa seleccionada no existe en la configuración de mesas", "Aceptar");
@@ -1151,8 +1147,7 @@ namespace CashMobile
                 alPlano.HeightRequest = _Cfg_Tpv.PlanoAlto;
                 alPlano.WidthRequest = _Cfg_Tpv.PlanoAncho;
 
-                Obj_Plano _Obj_Plano = new Obj_Plano();
-                _Obj_Plano = Planos.Lis_Planos[_Plano];
+                Obj_Plano _Obj_Plano = Planos.Lis_Planos[_Plano];
 
                 // The old views are removed before the new plan is read, so a failed read leaves
                 // the layout empty rather than showing the previous plan.
@@ -1869,9 +1864,9 @@ namespace CashMobile
             bool _Result = false;
             try
             {
-                ConectadoBD _conectadoBDPage = new ConectadoBD();
+                ConectadoBD _ConectadoBD = new ConectadoBD();
 
-                _Result = await _conectadoBDPage.TestearConexion();
+                _Result = await _ConectadoBD.TestearConexion();
                 // With _Reconectar the timer keeps retrying in the background and shows the signal
                 // banner until the connection returns.
                 if (!_Result & _Reconectar)
@@ -1902,11 +1897,11 @@ namespace CashMobile
                 // ms plus the time the test takes.
                 timerReconexion.Stop();
 
-                ConectadoBD _conectadoBDPage = new ConectadoBD();
+                ConectadoBD _ConectadoBD = new ConectadoBD();
 
                 // After more than 100 failed retries the banner is hidden and the timer is not
                 // restarted, so retrying ends after about 102 attempts even without a connection.
-                if (await _conectadoBDPage.TestearConexion() || _Reconexiones > 100)
+                if (await _ConectadoBD.TestearConexion() || _Reconexiones > 100)
                 {
                     _Reconexiones = 0;
                     // System.Timers.Timer raises Elapsed on a pool thread, so view changes are
@@ -1920,15 +1915,15 @@ namespace CashMobile
                 else
                 {
                     string _BDTest = "";
-                    if (_conectadoBDPage._EstadoConexion.ConexionDatos)
+                    if (_ConectadoBD._EstadoConexion.ConexionDatos)
                     {
                         _BDTest += "D";
                     }
-                    if (_conectadoBDPage._EstadoConexion.ConexionConfig)
+                    if (_ConectadoBD._EstadoConexion.ConexionConfig)
                     {
                         _BDTest += "C";
                     }
-                    if (_conectadoBDPage._EstadoConexion.ConexionImpre)
+                    if (_ConectadoBD._EstadoConexion.ConexionImpre)
                     {
                         _BDTest += "I";
                     }
@@ -1939,7 +1934,7 @@ namespace CashMobile
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        lbConexion.Text = " wifi(" + _conectadoBDPage._EstadoConexion.SenyalWIFI.ToString() + _BDTest + ") ";
+                        lbConexion.Text = " wifi(" + _ConectadoBD._EstadoConexion.SenyalWIFI.ToString() + _BDTest + ") ";
                         frConexion.IsVisible = true;
                         lbConexion.IsVisible = true;
                     });

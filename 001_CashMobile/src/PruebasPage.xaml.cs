@@ -213,7 +213,7 @@ namespace CashMobile
             MainGrid.Children.Add(Label2);
 
             Label Label3 = new Label { Style = style01 };
-            Label3.Text = _Cf_Calculadora.Totilo3;
+            Label3.Text = _Cf_Calculadora.Titulo3;
             MainGrid.Children.Add(Label3);
 
             Grid Grid_MainGrid = new Grid
@@ -401,11 +401,11 @@ namespace CashMobile
         {
             try
             {
-                double dMaxCalculadora = 0;
-                double.TryParse(lbNumero.Text, out dMaxCalculadora);
+                double dNumeroActual = 0;
+                double.TryParse(lbNumero.Text, out dNumeroActual);
 
                 // MaxNumero
-                if ((string.IsNullOrEmpty(lbNumero.Text)) || (dMaxCalculadora < _Cf_Calculadora.MaxNumero))
+                if ((string.IsNullOrEmpty(lbNumero.Text)) || (dNumeroActual < _Cf_Calculadora.MaxNumero))
                 {
                     lbNumero.Text += ((Button)sender).Text;
                 }
@@ -545,8 +545,7 @@ namespace CashMobile
                 BD_Camarero _BD_Camarero = new BD_Camarero();
                 await _BD_Camarero.CargaPermisos(Cfg_Tpv.CodigoLocal, Cfg_Tpv.NumOperador);
 
-                Obj_Camarero Camarero = new Obj_Camarero();
-                Camarero = _BD_Camarero.Camarero;
+                Obj_Camarero Camarero = _BD_Camarero.Camarero;
 
                 BD_Nota_Ca _BD_Nota_Ca = new BD_Nota_Ca();
                 await _BD_Nota_Ca.Cargar(Cfg_Tpv.CodigoLocal, 0, _NumeroMesa, 0);

@@ -89,7 +89,7 @@ namespace CashMobile
                 // just closes the page.
                 switch (Bit_Funcion)
                 {
-                    case 2:
+                    case (int)Obj_FuncionPadre.Fun.TPV_Descripcion:
                         // Empty or null text leaves the parent's description untouched rather than
                         // clearing it.
                         if (!String.IsNullOrEmpty(edTexto.Text))

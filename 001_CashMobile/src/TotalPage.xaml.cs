@@ -342,7 +342,7 @@ namespace CashMobile
                 {
                     Titulo1 = $"Mesa {Nota_Ca.Mesa}",
                     Titulo2 = _FormaCobro.Descripcion,
-                    Totilo3 = "Pendiente " + utils.FormateaSTR(Total.Pendiente.ToString(), Const_General.DecimalesMoneda),
+                    Titulo3 = "Pendiente " + utils.FormateaSTR(Total.Pendiente.ToString(), Const_General.DecimalesMoneda),
                     MinNumero = 0,
                     MaxNumero = 999999,
                     Decimales = Const_General.DecimalesMoneda,
@@ -352,7 +352,7 @@ namespace CashMobile
 
                 CalculadoraPage Calculadora = new CalculadoraPage(_Cf_Calculadora);
                 Calculadora.TotalPadre = this;
-                Calculadora.FuncionPadre = 3;
+                Calculadora.FuncionPadre = (int)Obj_FuncionPadre.Fun.Total_ForCobro;
 
                 await Navigation.PushModalAsync(Calculadora, true);
             }

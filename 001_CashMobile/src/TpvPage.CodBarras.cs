@@ -91,7 +91,7 @@ namespace CashMobile
                 this.slCodBarras.Children.Add(grid);
 
                 //Label Buscar
-                Style LabelStylenombrecc = new Style(typeof(Label))
+                Style LabelStyleNumero = new Style(typeof(Label))
                 {
                     Setters = {
                         new Setter {Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.End},
@@ -101,7 +101,7 @@ namespace CashMobile
                         new Setter {Property = Label.FontAttributesProperty, Value = FontAttributes.Bold }
                     }
                 };
-                lbNumero.Style = LabelStylenombrecc;
+                lbNumero.Style = LabelStyleNumero;
                 // The label fills columns 1 to 3 of row 0, beside the cancel button in column 0.
                 grid.Children.Add(lbNumero, 1, 0);
                 Grid.SetColumnSpan(lbNumero, 3);
@@ -128,7 +128,7 @@ namespace CashMobile
                 Button btn7 = new Button { Text = "7", Style = BTNPlato };
                 Button btn8 = new Button { Text = "8", Style = BTNPlato };
                 Button btn9 = new Button { Text = "9", Style = BTNPlato };
-                Button btn10 = new Button { Text = "0", Style = BTNPlato };
+                Button btn0 = new Button { Text = "0", Style = BTNPlato };
 
                 grid.Children.Add(btn1, 0, 3);
                 grid.Children.Add(btn2, 1, 3);
@@ -139,10 +139,10 @@ namespace CashMobile
                 grid.Children.Add(btn7, 0, 1);
                 grid.Children.Add(btn8, 1, 1);
                 grid.Children.Add(btn9, 2, 1);
-                grid.Children.Add(btn10, 0, 4);
+                grid.Children.Add(btn0, 0, 4);
                 // Zero spans columns 0 and 1 of the bottom row, leaving column 2 of that row
                 // empty.
-                Grid.SetColumnSpan(btn10, 2);
+                Grid.SetColumnSpan(btn0, 2);
 
                 ImageButton btnCMDBorrar = new ImageButton
                 {
@@ -180,7 +180,7 @@ namespace CashMobile
                 btn7.Pressed += BtnNumero_Pressed;
                 btn8.Pressed += BtnNumero_Pressed;
                 btn9.Pressed += BtnNumero_Pressed;
-                btn10.Pressed += BtnNumero_Pressed;
+                btn0.Pressed += BtnNumero_Pressed;
                 btnCMDBorrar.Pressed += BtnBorrar_Pressed;
                 btnCMDAnn.Pressed += BtnCancelar_Pressed;
                 btnCMDSend.Pressed += BtnAceptar_Pressed;

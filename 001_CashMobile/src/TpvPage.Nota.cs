@@ -103,10 +103,7 @@ namespace CashMobile
 
                     var Texto = new TextoPage(_Cf_Calculadora);
                     Texto.TpvPadre = this;
-                    // FuncionPadre tells the child page which request this is. In this file 0 is
-                    // quantity, 1 price, 2 text, 4 guests and 5 target table, so these numbers
-                    // must stay distinct.
-                    Texto.FuncionPadre = 2;
+                    Texto.FuncionPadre = (int)Obj_FuncionPadre.Fun.TPV_Descripcion;
 
                     await Navigation.PushModalAsync(Texto, true);
                     // IniciarGrupo is cleared after the modal has been pushed, not after the value
@@ -143,7 +140,7 @@ namespace CashMobile
 
                 var Calculadora = new CalculadoraPage(_Cf_Calculadora);
                 Calculadora.TpvPadre = this;
-                Calculadora.FuncionPadre = 1;
+                Calculadora.FuncionPadre = (int)Obj_FuncionPadre.Fun.TPV_Precio;
 
                 await Navigation.PushModalAsync(Calculadora, true);
                 IniciarGrupo = false;
@@ -177,7 +174,7 @@ namespace CashMobile
 
                 var Calculadora = new CalculadoraPage(_Cf_Calculadora);
                 Calculadora.TpvPadre = this;
-                Calculadora.FuncionPadre = 0;
+                Calculadora.FuncionPadre = (int)Obj_FuncionPadre.Fun.TPV_Cantidad;
 
                 await Navigation.PushModalAsync(Calculadora, true);
                 IniciarGrupo = false;
@@ -206,7 +203,7 @@ namespace CashMobile
 
                 CalculadoraPage Calculadora = new CalculadoraPage(_Cf_Calculadora);
                 Calculadora.TpvPadre = this;
-                Calculadora.FuncionPadre = 4;
+                Calculadora.FuncionPadre = (int)Obj_FuncionPadre.Fun.Total_Comensales;
 
                 // This push is not animated, unlike the other calculator pages.
                 await Navigation.PushModalAsync(Calculadora, false);
@@ -235,7 +232,7 @@ namespace CashMobile
 
                 CalculadoraPage Calculadora = new CalculadoraPage(_Cf_Calculadora);
                 Calculadora.TpvPadre = this;
-                Calculadora.FuncionPadre = 5;
+                Calculadora.FuncionPadre = (int)Obj_FuncionPadre.Fun.TPV_CambiarAMesa;
 
                 await Navigation.PushModalAsync(Calculadora, true);
             }
@@ -689,8 +686,8 @@ namespace CashMobile
             bool _Result = false;
             try
             {
-                ConectadoBD _conectadoBDPage = new ConectadoBD();
-                _Result = await _conectadoBDPage.TestearConexion();
+                ConectadoBD _ConectadoBD = new ConectadoBD();
+                _Result = await _ConectadoBD.TestearConexion();
                 // The timer starts only when asked for. The non-short-circuit & makes no
                 // difference here, since both operands are plain bools.
                 if (!_Result & _Reconectar) 
@@ -721,11 +718,11 @@ namespace CashMobile
                 // The timer is stopped before the await, so a slow test cannot overlap the next
                 // tick. It is restarted only on failure.
                 timerReconexion.Stop();
-                ConectadoBD _conectadoBDPage = new ConectadoBD();
+                ConectadoBD _ConectadoBD = new ConectadoBD();
 
                 // After more than 100 failed attempts the banner is hidden and retries stop, even
                 // without a connection.
-                if(await _conectadoBDPage.TestearConexion() || _Reconexiones > 100)
+                if(await _ConectadoBD.TestearConexion() || _Reconexiones > 100)
                 {
                     _Reconexiones = 0;
                     Device.BeginInvokeOnMainThread(() =>
@@ -737,15 +734,15 @@ namespace CashMobile
                 else
                 {
                     string _BDTest = "";
-                    if (_conectadoBDPage._EstadoConexion.ConexionDatos)
+                    if (_ConectadoBD._EstadoConexion.ConexionDatos)
                     {
                         _BDTest += "D";
                     }
-                    if (_conectadoBDPage._EstadoConexion.ConexionConfig)
+                    if (_ConectadoBD._EstadoConexion.ConexionConfig)
                     {
                         _BDTest += "C";
                     }
-                    if (_conectadoBDPage._EstadoConexion.ConexionImpre)
+                    if (_ConectadoBD._EstadoConexion.ConexionImpre)
                     {
                         _BDTest += "I";
                     }
@@ -755,7 +752,7 @@ namespace CashMobile
                     }
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        lbConexion.Text = " wifi(" + _conectadoBDPage._EstadoConexion.SenyalWIFI + _BDTest + ") ";
+                        lbConexion.Text = " wifi(" + _ConectadoBD._EstadoConexion.SenyalWIFI + _BDTest + ") ";
 
                         frConexion.IsVisible = true;
                         frConexion.BackgroundColor = Cfg_Global.ColorNaranja;

@@ -359,8 +359,7 @@ namespace CashMobile
                 // The table row is loaded fresh from the server because ImprimirProforma needs its
                 // current data, not the Mesa passed to this page.
                 await _BD_Mesa.Cargar(Nota_Ca.CodigoLocal, Nota_Ca.Mesa);
-                Obj_Mesa _Mesa = new Obj_Mesa();
-                _Mesa = _BD_Mesa.Mesa;
+                Obj_Mesa _Mesa = _BD_Mesa.Mesa;
 
                 _Result = await _Nota.ImprimirProforma(_Mesa, Nota_Ca);
             }

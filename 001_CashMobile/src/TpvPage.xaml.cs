@@ -117,9 +117,9 @@ namespace CashMobile
                 btnPromocion.FontSize = 16;
                 if (OpcionesTpv.btnPromocion.Ancho > 0) btnPromocion.WidthRequest = OpcionesTpv.btnPromocion.Ancho;
 
-                TapGestureRecognizer _GestorPromocioni = new TapGestureRecognizer();
-                _GestorPromocioni.Tapped += OnTap_BtnPromocion;
-                btnPromocion.GestureRecognizers.Add(_GestorPromocioni);
+                TapGestureRecognizer _GestorPromocion = new TapGestureRecognizer();
+                _GestorPromocion.Tapped += OnTap_BtnPromocion;
+                btnPromocion.GestureRecognizers.Add(_GestorPromocion);
 
 
                 #endregion

@@ -20,7 +20,7 @@ namespace CashMobile
             // selected or the selected item is no longer in LisNota.
             try
             {
-                Double PrecNeto = _Precio;
+                Double PrecBruto = _Precio;
                 // signacion de precio
                 if (LisNota.Count > 0)
                     if (lvNota.SelectedItem != null)
@@ -34,7 +34,7 @@ namespace CashMobile
                         if (this.Mesa.IVAIncluido == true)
                         {
                             // With VAT included, the typed price is gross, so it is divided by (1
-                            // + VAT% + surcharge%) to get the net Precio, and PrecNeto keeps the
+                            // + VAT% + surcharge%) to get the net Precio, and PrecBruto keeps the
                             // gross value. Example: 12.10 at 21% VAT and 0% surcharge gives 10.00
                             // net and 12.10 gross.
                             _Precio = _Precio / (1 + (((_Cfg_Tpv.Tipo_Iva[LisNota[Fila].TipoIva] * 0.01) + (_Cfg_Tpv.Tipo_Rec[LisNota[Fila].TipoIva] * 0.01))));
@@ -42,21 +42,20 @@ namespace CashMobile
                         else
                         {
                             // Without VAT included, the typed price is the net Precio, and
-                            // PrecNeto is raised to gross with the same factor. Despite its name,
-                            // PrecNeto always ends up holding the gross value that is stored in
-                            // PrecioBruto.
-                            PrecNeto = PrecNeto * (1 + (((_Cfg_Tpv.Tipo_Iva[LisNota[Fila].TipoIva] * 0.01) + (_Cfg_Tpv.Tipo_Rec[LisNota[Fila].TipoIva] * 0.01))));
+                            // PrecBruto is raised to gross with the same factor, so it always
+                            // ends up holding the gross value that is stored in PrecioBruto.
+                            PrecBruto = PrecBruto * (1 + (((_Cfg_Tpv.Tipo_Iva[LisNota[Fila].TipoIva] * 0.01) + (_Cfg_Tpv.Tipo_Rec[LisNota[Fila].TipoIva] * 0.01))));
                         }
                         // Both prices are rounded to the currency decimals before the amounts are
                         // computed, so Importe equals Cantidad times the rounded price and not the
                         // exact one.
                         _Precio = utils.FormateaDOUBLE(_Precio, Const_General.DecimalesMoneda);
-                        PrecNeto = utils.FormateaDOUBLE(PrecNeto, Const_General.DecimalesMoneda);
+                        PrecBruto = utils.FormateaDOUBLE(PrecBruto, Const_General.DecimalesMoneda);
 
                         LisNota[Fila].Precio = _Precio;
-                        LisNota[Fila].PrecioBruto = PrecNeto;
+                        LisNota[Fila].PrecioBruto = PrecBruto;
                         LisNota[Fila].Importe = LisNota[Fila].Cantidad * _Precio;
-                        LisNota[Fila].ImporteBruto = LisNota[Fila].Cantidad * PrecNeto;
+                        LisNota[Fila].ImporteBruto = LisNota[Fila].Cantidad * PrecBruto;
 
                         // The initial prices are overwritten only on open-price lines, whose gross
                         // initial price still equals the PrecioVarios marker. Fixed-price lines
@@ -64,7 +63,7 @@ namespace CashMobile
                         if (LisNota[Fila].PrecioIniBruto == _Cfg_Tpv.PrecioVarios)
                         {
                             LisNota[Fila].PrecioIni = _Precio;
-                            LisNota[Fila].PrecioIniBruto = PrecNeto;
+                            LisNota[Fila].PrecioIniBruto = PrecBruto;
                         }
 
                         // Clearing ItemsSource and setting it again forces the list to redraw the
@@ -134,7 +133,7 @@ namespace CashMobile
                     return false;
                 }
                 BD_Nota_Ca BD_NotCa = new BD_Nota_Ca();
-                if (await BD_NotCa.CambiarComenasles(_Cfg_Tpv.CodigoLocal, Nota_Ca.Mesa, _Comensales))
+                if (await BD_NotCa.CambiarComensales(_Cfg_Tpv.CodigoLocal, Nota_Ca.Mesa, _Comensales))
                 {
                     Nota_Ca.Personas = _Comensales;
                     lbComensales.Text = Nota_Ca.Personas.ToString();
@@ -324,7 +323,7 @@ namespace CashMobile
             Block = false;
         }
 
-        private void BtnCodBarras_Pressed(object sener, EventArgs e)
+        private void BtnCodBarras_Pressed(object sender, EventArgs e)
         {
             Const_General.VerCodBarras = !Const_General.VerCodBarras;
             MostraGrupo = "GRUPO";

@@ -195,7 +195,7 @@ namespace CashMobile.BD
         /// Sets the guest count on every bill of the table in the local, whatever its room or
         /// account.
         /// </summary>
-        public async Task<bool> CambiarComenasles(int _CodigoLocal, int _Mesa, int _Comensales)
+        public async Task<bool> CambiarComensales(int _CodigoLocal, int _Mesa, int _Comensales)
         {
             bool _Result = true;
 

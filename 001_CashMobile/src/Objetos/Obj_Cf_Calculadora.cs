@@ -10,7 +10,7 @@ namespace CashMobile.Objetos
     {
         public string Titulo1 { get; set; }         // Numero
         public string Titulo2 { get; set; }         // Numero
-        public string Totilo3 { get; set; }         // Numero
+        public string Titulo3 { get; set; }         // Numero
 
         /// <summary>
         /// Entries are bounded to 0..999999 by default, with no negatives and no decimals.
