@@ -146,22 +146,16 @@ namespace CashMobile.BD
                 await cnBD1.ejecutar();
                 cnBD1.cerrarConexion();
 
-                ConexionBD cnBD2 = new ConexionBD(_utils.ConexionDatos);
-                cnBD2.SQL = "SELECT Bloqueada" +
-                            "  FROM Mesas" +
-                            "  WHERE CodigoLocal = @Param0 AND Mesa = @Param1";
-                cnBD2.borraParams();
-                cnBD2.anadeParametro("@Param0", _CodigoLocal);
-                cnBD2.anadeParametro("@Param1", _Mesa);
-                await cnBD2.abrirConexion();
-                await cnBD2.ejecutar();
+                // The first SELECT runs again to read the lock back.
+                await cnBD.abrirConexion();
+                await cnBD.ejecutar();
                 int _Actual = -1;
-                if (await cnBD2.siguiente())
+                if (await cnBD.siguiente())
                 {
-                    if (!await cnBD2.esNulo(0)) { _Actual = int.Parse(cnBD2.leer(0).ToString()); }
+                    if (!await cnBD.esNulo(0)) { _Actual = int.Parse(cnBD.leer(0).ToString()); }
                 }
-                cnBD2.cerrarLectura();
-                cnBD2.cerrarConexion();
+                cnBD.cerrarLectura();
+                cnBD.cerrarConexion();
                 _Result = (_Actual == _Terminal) ? 0 : (_Actual == 0 ? -1 : _Actual);
             }
             catch (Exception e)
