@@ -338,6 +338,7 @@ namespace CashMobile
             catch (Exception ex)
             {
                 new GestorErrores(FormError + "Error ConfigiIni", ex);
+                return false;
             }
             return true;
         }

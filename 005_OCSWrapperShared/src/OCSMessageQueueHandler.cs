@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace OCSWrapperShared
 {
@@ -81,11 +82,19 @@ namespace OCSWrapperShared
 
                 if (currentByteToken != 0)
                 {
-                    // Checked before the duplicate test, so a full queue rejects even a timed-out
-                    // resend.
+                    // A full queue first gives back the places of timed-out requests, then rejects
+                    // the call if it is still full.
                     if (lookupDictionary.Count == MaxBufferSize)
                     {
-                        throw new BufferSizeExceededException();
+                        foreach (OCSMessage timedOut in lookupDictionary.Values.Where(m => m.TimeoutOccurred).ToList())
+                        {
+                            lookupDictionary.Remove(timedOut.Token);
+                            counterLookupDictionary.Remove(timedOut.ByteToken);
+                        }
+                        if (lookupDictionary.Count == MaxBufferSize)
+                        {
+                            throw new BufferSizeExceededException();
+                        }
                     }
 
                     if (lookupDictionary.ContainsKey(stringToken))
@@ -105,8 +114,6 @@ namespace OCSWrapperShared
                         ocsMessage = new OCSMessage(stringToken, command, handleIncomingMessageDelegate, timeout);
                         ocsMessage.ByteToken = currentByteToken;
                         lookupDictionary.Add(stringToken, ocsMessage);
-                        // Throws if the byte token is still held, which happens after 255 newer
-                        // tokens wrap around onto a pending one.
                         counterLookupDictionary.Add(currentByteToken, stringToken);
                     }
 
@@ -143,7 +150,8 @@ namespace OCSWrapperShared
         }
 
         /// <summary>
-        /// Hands out 1 to 255 in turn, skipping zero; after 255 the next is 1.
+        /// Hands out 1 to 255 in turn, skipping zero and the tokens of pending requests; after 255
+        /// the next is 1.
         /// </summary>
         private byte GetNextToken(string stringToken)
         {
@@ -152,9 +160,9 @@ namespace OCSWrapperShared
                 return 0;
             }
             nextToken++;
-            if (nextToken == 0)
+            while (nextToken == 0 || counterLookupDictionary.ContainsKey(nextToken))
             {
-                nextToken = 1;
+                nextToken++;
             }
             return nextToken;
 

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Threading;
 using MobileCash.Shared.Commands;
+using MobileCash.Shared.Config;
 using OCSWrapperShared;
 using Xunit;
 
@@ -45,6 +46,34 @@ namespace CashMobile.Tests
         }
 
         [Fact]
+        public void L1_TimedOutRequestsGiveTheirPlaceBack()
+        {
+            var queue = new OCSMessageQueueHandler(5);
+            for (int i = 0; i < 5; i++)
+            {
+                queue.Enqueue("perdida-" + i, new CargaPlanosRequest(i), (t, c, j) => { }, 0);
+            }
+            Thread.Sleep(500);
+
+            OCSMessage next = queue.Enqueue("nueva", new CargaPlanosRequest(9), (t, c, j) => { });
+            Assert.Same(next, queue.DequeueSuccess(next.ByteToken));
+        }
+
+        [Fact]
+        public void L1_ByteTokenOfAPendingRequestIsNotHandedOutAgain()
+        {
+            var queue = new OCSMessageQueueHandler();
+            OCSMessage pending = queue.Enqueue("pendiente", new CargaPlanosRequest(0), (t, c, j) => { });
+            for (int i = 0; i < 300; i++)
+            {
+                OCSMessage quick = queue.Enqueue("rapida-" + i, new CargaPlanosRequest(i), (t, c, j) => { });
+                Assert.Same(quick, queue.DequeueSuccess(quick.ByteToken));
+            }
+
+            Assert.Same(pending, queue.DequeueSuccess(pending.ByteToken));
+        }
+
+        [Fact]
         public void L2_RequestAndResponseSurviveTheRoundTrip()
         {
             var back = CargaMesaRequest.Deserialize(new CargaMesaRequest(2, 7, 4).GetContent());
@@ -55,6 +84,18 @@ namespace CashMobile.Tests
 
             Assert.Throws<ArgumentNullException>(() => CargaMesaRequest.Deserialize(new byte[0]));
             Assert.Throws<ArgumentNullException>(() => CargaMesaRequest.Deserialize(" "));
+        }
+
+        [Fact]
+        public void L2_RequestsWithTheTerminalConfigurationAreReadBack()
+        {
+            var cfg = new ConfigTpv { CodigoLocal = 4, CentroVenta = 2 };
+
+            Assert.Equal(2, CargaCodBarrasRequest.Deserialize(new CargaCodBarrasRequest(4, cfg).GetContent()).Cfg_Tpv.CentroVenta);
+            Assert.Equal(2, CargaExtraCaRequest.Deserialize(new CargaExtraCaRequest(4, 2, cfg).GetContent()).Cfg_Tpv.CentroVenta);
+            Assert.Equal(2, CargaExtraCuRequest.Deserialize(new CargaExtraCuRequest(4, cfg).GetContent()).Cfg_Tpv.CentroVenta);
+            Assert.Equal(2, CargaGrupCaRequest.Deserialize(new CargaGrupCaRequest(4, 2, cfg).GetContent()).Cfg_Tpv.CentroVenta);
+            Assert.Equal(4, CargaGrupCuRequest.Deserialize(new CargaGrupCuRequest(4, cfg).GetContent()).Cfg_Tpv.CodigoLocal);
         }
     }
 }

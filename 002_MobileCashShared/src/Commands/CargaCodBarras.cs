@@ -18,16 +18,24 @@ namespace MobileCash.Shared.Commands
 
         /// <summary>
         /// Declared as the interface IConfigTpv. On serialization the runtime object's fields are
-        /// written, and on deserialization the declared type is what Newtonsoft sees.
+        /// written, and on deserialization the JsonConstructor builds a ConfigTpv.
         /// </summary>
         [JsonProperty("cfg_Tpv")]
         public IConfigTpv Cfg_Tpv;
 
+        public CargaCodBarrasRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaCodBarrasRequest)
+        {
+            CodLocal = codLocal;
+            Cfg_Tpv = cfg_Tpv;
+        }
+
         /// <summary>
         /// Parameter names match "codLocal" and "cfg_Tpv", so deserialization goes through this
-        /// constructor.
+        /// constructor, which builds the concrete ConfigTpv that Newtonsoft cannot make of the
+        /// interface.
         /// </summary>
-        public CargaCodBarrasRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaCodBarrasRequest)
+        [JsonConstructor]
+        public CargaCodBarrasRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaCodBarrasRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;

@@ -25,10 +25,19 @@ namespace MobileCash.Shared.Commands
         [JsonProperty("cfg_Tpv")]
         public IConfigTpv Cfg_Tpv;
 
-        /// <summary>
-        /// Parameter names match the three JSON keys, so deserialization calls this constructor.
-        /// </summary>
         public CargaExtraCaRequest(int codigoLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCaRequest)
+        {
+            CodigoLocal = codigoLocal;
+            CentroVenta = centroVenta;
+            Cfg_Tpv = cfg_Tpv;
+        }
+
+        /// <summary>
+        /// Parameter names match the three JSON keys, so deserialization calls this constructor,
+        /// which builds the concrete ConfigTpv that Newtonsoft cannot make of the interface.
+        /// </summary>
+        [JsonConstructor]
+        public CargaExtraCaRequest(int codigoLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCaRequest)
         {
             CodigoLocal = codigoLocal;
             CentroVenta = centroVenta;

@@ -34,11 +34,18 @@ namespace MobileCash.Shared.Commands
 
         #region Constructors
 
-        /// <summary>
-        /// Newtonsoft.Json also uses this constructor on deserialization, matching codLocal and
-        /// cfg_Tpv by name.
-        /// </summary>
         public CargaExtraCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCuRequest)
+        {
+            CodLocal = codLocal;
+            Cfg_Tpv = cfg_Tpv;
+        }
+
+        /// <summary>
+        /// Newtonsoft.Json uses this constructor on deserialization, matching codLocal and
+        /// cfg_Tpv by name; it builds the concrete ConfigTpv that it cannot make of the interface.
+        /// </summary>
+        [JsonConstructor]
+        public CargaExtraCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCuRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;

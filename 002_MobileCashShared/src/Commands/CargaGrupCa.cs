@@ -35,11 +35,20 @@ namespace MobileCash.Shared.Commands
 
         #region Constructors
         
+        public CargaGrupCaRequest(int codLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCaRequest)
+        {
+            CodLocal = codLocal;
+            CentroVenta = centroVenta;
+            Cfg_Tpv = cfg_Tpv;
+        }
+
         /// <summary>
         /// Parameter names must keep matching the JSON keys, because Newtonsoft.Json uses this
-        /// constructor to rebuild the request.
+        /// constructor to rebuild the request, with the concrete ConfigTpv it cannot make of the
+        /// interface.
         /// </summary>
-        public CargaGrupCaRequest(int codLocal, int centroVenta, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCaRequest)
+        [JsonConstructor]
+        public CargaGrupCaRequest(int codLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCaRequest)
         {
             CodLocal = codLocal;
             CentroVenta = centroVenta;

@@ -30,11 +30,18 @@ namespace MobileCash.Shared.Commands
 
         #region Constructors
         
+        public CargaGrupCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCuRequest)
+        {
+            CodLocal = codLocal;
+            Cfg_Tpv = cfg_Tpv;
+        }
+
         /// <summary>
         /// Newtonsoft.Json calls this constructor when reading, pairing codLocal and cfg_Tpv with
-        /// the keys.
+        /// the keys and building the concrete ConfigTpv it cannot make of the interface.
         /// </summary>
-        public CargaGrupCuRequest(int codLocal, IConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCuRequest)
+        [JsonConstructor]
+        public CargaGrupCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCuRequest)
         {
             CodLocal = codLocal;
             Cfg_Tpv = cfg_Tpv;
