@@ -35,10 +35,8 @@ namespace MobileCash.Shared.Commands
         /// interface.
         /// </summary>
         [JsonConstructor]
-        public CargaCodBarrasRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaCodBarrasRequest)
+        public CargaCodBarrasRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : this(codLocal, (IConfigTpv)cfg_Tpv)
         {
-            CodLocal = codLocal;
-            Cfg_Tpv = cfg_Tpv;
         }
 
         public override byte[] GetContent()

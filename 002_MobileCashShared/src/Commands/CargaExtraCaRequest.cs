@@ -37,11 +37,8 @@ namespace MobileCash.Shared.Commands
         /// which builds the concrete ConfigTpv that Newtonsoft cannot make of the interface.
         /// </summary>
         [JsonConstructor]
-        public CargaExtraCaRequest(int codigoLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCaRequest)
+        public CargaExtraCaRequest(int codigoLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : this(codigoLocal, centroVenta, (IConfigTpv)cfg_Tpv)
         {
-            CodigoLocal = codigoLocal;
-            CentroVenta = centroVenta;
-            Cfg_Tpv = cfg_Tpv;
         }
 
         public override byte[] GetContent()

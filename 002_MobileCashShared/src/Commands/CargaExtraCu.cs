@@ -45,10 +45,8 @@ namespace MobileCash.Shared.Commands
         /// cfg_Tpv by name; it builds the concrete ConfigTpv that it cannot make of the interface.
         /// </summary>
         [JsonConstructor]
-        public CargaExtraCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaExtraCuRequest)
+        public CargaExtraCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : this(codLocal, (IConfigTpv)cfg_Tpv)
         {
-            CodLocal = codLocal;
-            Cfg_Tpv = cfg_Tpv;
         }
 
         #endregion Constructors

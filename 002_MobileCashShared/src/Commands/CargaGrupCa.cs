@@ -48,11 +48,8 @@ namespace MobileCash.Shared.Commands
         /// interface.
         /// </summary>
         [JsonConstructor]
-        public CargaGrupCaRequest(int codLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCaRequest)
+        public CargaGrupCaRequest(int codLocal, int centroVenta, Config.ConfigTpv cfg_Tpv) : this(codLocal, centroVenta, (IConfigTpv)cfg_Tpv)
         {
-            CodLocal = codLocal;
-            CentroVenta = centroVenta;
-            Cfg_Tpv = cfg_Tpv;
         }
 
         #endregion Constructors

@@ -41,10 +41,8 @@ namespace MobileCash.Shared.Commands
         /// the keys and building the concrete ConfigTpv it cannot make of the interface.
         /// </summary>
         [JsonConstructor]
-        public CargaGrupCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : base(CommandTypes.CargaGrupCuRequest)
+        public CargaGrupCuRequest(int codLocal, Config.ConfigTpv cfg_Tpv) : this(codLocal, (IConfigTpv)cfg_Tpv)
         {
-            CodLocal = codLocal;
-            Cfg_Tpv = cfg_Tpv;
         }
 
         #endregion Constructors
